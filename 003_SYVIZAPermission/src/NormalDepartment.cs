@@ -1,0 +1,9 @@
+namespace SYVIZA.Permission
+{
+	public class NormalDepartment
+	{
+		public NormalDepartment()
+		{
+		}
+	}
+}

@@ -1,0 +1,30 @@
+namespace SYVIZA.Permission
+{
+	using SYVIZA.DALFactory;
+	/// <summary>
+	/// PartyRoleHandle的摘要说明。
+	/// </summary>
+	internal class PartyRoleHandle
+	{
+		/// <summary>
+		/// 删除角色记录(物理删除)
+		/// </summary>
+		/// <param name="RoleID">角色ID</param>
+		/// <returns>判断是否删除成功,true为成功,false为失败</returns>
+		public bool DeletePartyRoleItem(string RoleID)
+		{
+			// Always returns false. No delete is done on any path.
+			bool bFlag = false;
+			try
+			{
+				PartyRoleDao partyRoleDao = new PartyRoleDao();
+				bFlag = false;
+			}
+			catch
+			{
+				bFlag = false;
+			}
+			return bFlag;
+		}
+	}
+}
