@@ -1,7 +1,6 @@
 using System;
 using SYVIZA.DB;
 using System.Data;
-using SYVIZA.Data;
 
 namespace SYVIZA.Permission
 {

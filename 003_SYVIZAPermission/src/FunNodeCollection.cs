@@ -1,6 +1,5 @@
 using System.Collections;
 using SYVIZA.DB;
-using SYVIZA.Data;
 namespace SYVIZA.Permission
 {
 	/// <summary>

@@ -1,7 +1,6 @@
 namespace SYVIZA.Permission
 {
 	using SYVIZA.DB;
-	using SYVIZA.DALFactory;
 	using System;
 	using System.Collections;
 	using System.Data;

@@ -1,6 +1,5 @@
 using System.Data;
 using System.Collections;
-using SYVIZA.Data;
 using SYVIZA.DB;
 namespace SYVIZA.Permission
 {

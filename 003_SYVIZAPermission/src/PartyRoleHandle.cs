@@ -1,6 +1,5 @@
 namespace SYVIZA.Permission
 {
-	using SYVIZA.DALFactory;
 	/// <summary>
 	/// PartyRoleHandle的摘要说明。
 	/// </summary>

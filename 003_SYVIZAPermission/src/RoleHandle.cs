@@ -1,6 +1,5 @@
 using System;
 using SYVIZA.DB;
-using SYVIZA.Data;
 using System.Data;
 using System.Collections;
 namespace SYVIZA.Permission
