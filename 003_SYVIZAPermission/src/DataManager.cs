@@ -809,11 +809,15 @@ namespace SYVIZA.Permission
         }
         
 
+        /// <summary>
+        /// Same rules as Deal_Department: null gives false, no changes give true, and user accounts
+        /// are saved to T_E_Sys_User.
+        /// </summary>
         public bool DealUser(DataSet ds)
         {
-
-            return true;
-
+            if (ds == null) return false;
+            if (ds.GetChanges() == null) return true;
+            return this.ExecuteCommand(DataSetType.UserData, ds);
         }
         
 
@@ -1053,8 +1057,8 @@ namespace SYVIZA.Permission
                     tableName = "T_E_Sys_Role";
                     break;
                 case DataSetType.UserData:
-                    selectSql = DataManager.DEPARTMENT_SELECT_COMMAND + DataManager.WHERESTR;
-                    tableName = "T_E_Sys_Department";
+                    selectSql = Manager.USER_SELECT_COMMAND + DataManager.WHERESTR;
+                    tableName = "T_E_Sys_User";
                     break;
                 case DataSetType.ManagerData:
                     selectSql = DataManager.MANAGER_SELECT_COMMAND + DataManager.WHERESTR;

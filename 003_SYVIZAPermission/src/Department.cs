@@ -534,8 +534,8 @@ namespace SYVIZA.Permission
 		/// </summary>
 		public DepartmentData GetSonDepartmentWithLevel(int deptLever)
 		{
-			// The target DT_WBS length is computed from deptID, so the rule assumes each level
-			// adds three characters to DT_WBS.
+			// The target DT_WBS length is computed from the department's own DT_WBS, so the rule
+			// assumes each level adds three characters to DT_WBS.
 			DepartmentData dept = new DepartmentData();
          
 			IDataParameter pDeptId = DAC.CreateParameter();
@@ -545,9 +545,9 @@ namespace SYVIZA.Permission
 
 			IDataParameter pWbsLength = DAC.CreateParameter();
 			pWbsLength.ParameterName = "@wbsLength";
-			// Example: deptID "001" with deptLever 2 gives 3 + 2 * 3 = 9, matching DT_WBS values
+			// Example: DT_WBS "001" with deptLever 2 gives 3 + 2 * 3 = 9, matching DT_WBS values
 			// nine characters long.
-			pWbsLength.Value         = this.deptID.Length + deptLever * 3;
+			pWbsLength.Value         = this.deptDTWBS.Length + deptLever * 3;
 			// The result must fit in Int16.
 			pWbsLength.DbType        = DbType.Int16;
 
@@ -574,7 +574,7 @@ namespace SYVIZA.Permission
 			IDataParameter pWbsLength = DAC.CreateParameter();
 			pWbsLength.ParameterName = "@wbsLength";
 			// Same length rule as GetSonDepartmentWithLevel.
-			pWbsLength.Value         = this.deptID.Length + deptLever * 3;
+			pWbsLength.Value         = this.deptDTWBS.Length + deptLever * 3;
 			pWbsLength.DbType        = DbType.Int16;
 			
 			IDataParameter[] parms = DAC.CreateParameterArray(2);
@@ -599,7 +599,7 @@ namespace SYVIZA.Permission
 			IDataParameter pWbsLength = DAC.CreateParameter();
 			pWbsLength.ParameterName = "@wbsLength";
 			// Same length rule as GetSonDepartmentWithLevel.
-			pWbsLength.Value         = this.deptID.Length + deptLever * 3;
+			pWbsLength.Value         = this.deptDTWBS.Length + deptLever * 3;
 			pWbsLength.DbType        = DbType.Int16;
 			
 			IDataParameter[] parms = DAC.CreateParameterArray(2);

@@ -74,12 +74,11 @@ namespace SYVIZA.Permission
 		/// <returns>成功true失败false</returns>
 		public static bool UpdateFunctionNodeItem(FunNode funNode)
 		{
-			// Always returns true and never touches funNode or the database, so callers get
-			// success without any update taking place.
 			bool isSuccess=false;
 			try
 			{
-				isSuccess=true;
+				FunctionNodeManage fun=new FunctionNodeManage();
+				isSuccess=fun.UpdateFunctionNodeItem(funNode);
 			}
 			catch
 			{

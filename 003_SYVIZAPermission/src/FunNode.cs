@@ -124,7 +124,7 @@ namespace SYVIZA.Permission
             if (ds1.Tables["T_E_Sys_FunNode"].Rows.Count>0)
             {
                 this.funNo = ds1.Tables["T_E_Sys_FunNode"].Rows[0]["funNo"].ToString();
-                this.nodeWBS = ds1.Tables["T_E_Sys_FunNode"].Rows[0]["nodeWBS"].ToString();
+                this.nodeWBS = ds1.Tables["T_E_Sys_FunNode"].Rows[0]["TreeNo_WBS"].ToString();
                 this.linkState = ds1.Tables["T_E_Sys_FunNode"].Rows[0]["linkState"].ToString();
                 this.linkFile = ds1.Tables["T_E_Sys_FunNode"].Rows[0]["linkFile"].ToString();
                 this.funName = ds1.Tables["T_E_Sys_FunNode"].Rows[0]["funName"].ToString();

@@ -23,8 +23,7 @@ namespace SYVIZA.Permission
 		}
 
 		/// <summary>
-		/// Returns true without writing anything; the DataRow overloads of add and update always
-		/// report success.
+		/// Adds the node held in a FunNodeData row through the overload that takes its columns.
 		/// </summary>
 		public bool AddFunctionNodeItem(DataRow dr)
 		{
@@ -32,7 +31,12 @@ namespace SYVIZA.Permission
 
 			try
 			{
-				ret = true;
+				ret = AddFunctionNodeItem(dr[FunNodeData.FUNNO].ToString(), dr[FunNodeData.FUNNAME].ToString(), Convert.ToInt32(dr[FunNodeData.LINKSTATE]),
+					dr[FunNodeData.LINKFILE].ToString(), Convert.ToInt32(dr[FunNodeData.DISPSTATE]), Convert.ToInt32(dr[FunNodeData.DISPSTYLE]),
+					dr[FunNodeData.TREEFONT].ToString(), Convert.ToInt32(dr[FunNodeData.TREEFONTSIZE]), dr[FunNodeData.TREESTATICCOLOR].ToString(),
+					dr[FunNodeData.TREEDYNAMICCOLOR].ToString(), dr[FunNodeData.WS_WEBID].ToString(), Convert.ToInt32(dr[FunNodeData.ORDERID]),
+					Convert.ToInt32(dr[FunNodeData.ISNAVMENU]), dr[FunNodeData.TREENO_PWBS].ToString(), dr[FunNodeData.TREENO_WBS].ToString(),
+					Convert.ToInt32(dr[FunNodeData.FUNTYPE]), dr[FunNodeData.PARAMCOLLECTION].ToString());
 			}
 			catch 
 			{
@@ -42,13 +46,19 @@ namespace SYVIZA.Permission
 			return ret;
 		}
 
+		/// <summary>
+		/// Adds the node with what a FunNode carries; the rest is left empty or zero. Its parent WBS
+		/// is its own WBS less the last three characters.
+		/// </summary>
 		public bool AddFunctionNodeItem(FunNode funNode)
 		{
 			bool ret = false;
 
 			try
 			{
-				ret = true;
+				ret = AddFunctionNodeItem(funNode.FunNo, funNode.FunName, Convert.ToInt32(funNode.LinkState), funNode.LinkFile,
+					Convert.ToInt32(funNode.DispState), 0, "", 0, "", "", funNode.Ws_WebID, funNode.OrderId, Convert.ToInt32(funNode.IsNavMenu),
+					funNode.NodeWBS.Substring(0, funNode.NodeWBS.Length - 3), funNode.NodeWBS, funNode.FunType, funNode.ParamCollection);
 			}
 			catch 
 			{
@@ -115,13 +125,20 @@ namespace SYVIZA.Permission
 			}
 		}
 
+		/// <summary>
+		/// Updates the node held in a FunNodeData row through the overload that takes its columns.
+		/// </summary>
 		public bool UpdateFunctionNodeItem(DataRow dr)
 		{
 			bool ret = false;
 
 			try
 			{
-				ret = true;
+				ret = UpdateFunctionNodeItem(dr[FunNodeData.FUNNO].ToString(), dr[FunNodeData.FUNNAME].ToString(), Convert.ToInt32(dr[FunNodeData.LINKSTATE]),
+					dr[FunNodeData.LINKFILE].ToString(), Convert.ToInt32(dr[FunNodeData.DISPSTATE]), Convert.ToInt32(dr[FunNodeData.DISPSTYLE]),
+					dr[FunNodeData.TREEFONT].ToString(), Convert.ToInt32(dr[FunNodeData.TREEFONTSIZE]), dr[FunNodeData.TREESTATICCOLOR].ToString(),
+					dr[FunNodeData.TREEDYNAMICCOLOR].ToString(), dr[FunNodeData.WS_WEBID].ToString(), Convert.ToInt32(dr[FunNodeData.ORDERID]),
+					Convert.ToInt32(dr[FunNodeData.ISNAVMENU]), Convert.ToInt32(dr[FunNodeData.FUNTYPE]), dr[FunNodeData.PARAMCOLLECTION].ToString());
 			}
 			catch 
 			{
@@ -131,13 +148,18 @@ namespace SYVIZA.Permission
 			return ret;
 		}
 
+		/// <summary>
+		/// Updates the node with what a FunNode carries; the rest is left empty or zero.
+		/// </summary>
 		public bool UpdateFunctionNodeItem(FunNode funNode)
 		{
 			bool ret = false;
 
 			try
 			{
-				ret = true;
+				ret = UpdateFunctionNodeItem(funNode.FunNo, funNode.FunName, Convert.ToInt32(funNode.LinkState), funNode.LinkFile,
+					Convert.ToInt32(funNode.DispState), 0, "", 0, "", "", funNode.Ws_WebID, funNode.OrderId, Convert.ToInt32(funNode.IsNavMenu),
+					funNode.FunType, funNode.ParamCollection);
 			}
 			catch 
 			{

@@ -61,7 +61,8 @@ namespace SYVIZA.Permission
             bool bFlag = false;
             try
             {
-                bFlag = true;
+                FunctionNodeHandle funHandle = new FunctionNodeHandle();
+                bFlag = funHandle.UpdateFunctionNodeItem(funNode);
             }
             catch
             {
