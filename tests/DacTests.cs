@@ -217,9 +217,9 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void MissingStoredProcedureThrowsSqlException()
+        public void MissingStoredProcedureIsRefusedBeforeItRuns()
         {
-            Assert.Throws<SqlException>(() => DAC.ExecuteScalar(Cs, "NoSuchProcedure", 1));
+            Assert.Throws<InvalidOperationException>(() => DAC.ExecuteScalar(Cs, "NoSuchProcedure", 1));
         }
     }
 }
