@@ -16,7 +16,7 @@ namespace SYVIZA.Permission
         private const string SELECT_BY_DEPTID = "SELECT DeptID,  DT_WBS,  DT_PWBS,  DeptCode,  DeptName,  DeptType,  DeptFlag,  DeptDuty,  DeptState,  IsDel,  Remark FROM T_E_Sys_Department WHERE DeptID = @DeptID";
 
         //获取部门下面子部门的WBS号
-        private const string SQL_GETSONDEPARTMENTWBS = "SELECT ISNULL(MAX(CAST(RIGHT(DT_WBS,3) AS int)),0)+1 FROM T_E_Sys_Department WHERE LEFT(DT_WBS,3)=@parentWBS";
+        private const string SQL_GETSONDEPARTMENTWBS = "SELECT ISNULL(MAX(CAST(RIGHT(DT_WBS,3) AS int)),0)+1 FROM T_E_Sys_Department WHERE LEFT(DT_WBS,LEN(@parentWBS))=@parentWBS";
         private const string SQL_GETSONDEPARTMENTWBS_MAX = "SELECT ISNULL(MAX(CAST(RIGHT(DT_WBS,3) AS int)),0)+1 FROM T_E_Sys_Department";
 
         //获取和节点下面子节点的WBS号
