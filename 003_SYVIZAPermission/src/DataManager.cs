@@ -1175,10 +1175,10 @@ namespace SYVIZA.Permission
                 case DataSetType.DepartmentData:  //4 从单位部门数据集中
                     if (builderCommandType == BuilderCommandType.Update)
                     {
-                        // Parameters @p1 to @p7 are positional names. Their order must match the
-                        // parameters already present on the command built by DAC, because only the
-                        // text is replaced here.
-                        key = "UPDATE T_E_Sys_Department SET IsDel = @p1 , DeptFlag = @p2 , Remark = @p3 , DeptType = @p4, DeptDuty=@p5, DeptName=@p6  WHERE  DeptID = @p7";
+                        // Only the text is replaced here, so it names the parameters already present
+                        // on the command built by DAC for DEPARTMENT_SELECT_COMMAND: @p1 to @p11 carry
+                        // the current values in select order, @p12 the original DeptID.
+                        key = "UPDATE T_E_Sys_Department SET IsDel = @p11 , DeptFlag = @p7 , Remark = @p10 , DeptType = @p6, DeptDuty=@p8, DeptName=@p5  WHERE  DeptID = @p12";
                     }
                     else
                     {
