@@ -23,13 +23,14 @@ namespace SYVIZA.Permission
         public System.Data.IDbTransaction Transaction
         {
             // Returns null both when no transaction is set and when its connection is no longer
-            // open. Every save method then falls back to its own connection and transaction, so a
-            // stale outer transaction is ignored silently.
+            // open (a committed or rolled-back transaction has no connection). Every save method
+            // then falls back to its own connection and transaction, so a stale outer transaction
+            // is ignored silently.
             get
             {
                 if (transaction != null)
                 {
-                    if ( transaction.Connection.State== ConnectionState.Open)
+                    if ( transaction.Connection != null && transaction.Connection.State== ConnectionState.Open)
                         return transaction;
                     else
                         return null;

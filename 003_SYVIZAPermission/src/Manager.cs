@@ -3374,11 +3374,12 @@ namespace SYVIZA.Permission
 		{
 			get
 			{
-				// A transaction whose connection is closed or broken is reported as null, so the
-				// Deal* methods fall back to their own private transaction.
+				// A transaction whose connection is closed or broken, or that was committed or
+				// rolled back and so has no connection, is reported as null, so the Deal* methods
+				// fall back to their own private transaction.
 				if(this.transaction!=null)
 				{
-					if(this.transaction.Connection.State!=System.Data.ConnectionState.Open)
+					if(this.transaction.Connection==null || this.transaction.Connection.State!=System.Data.ConnectionState.Open)
 					{
 						return(null) ;
 					}
