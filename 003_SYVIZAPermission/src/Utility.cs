@@ -20,7 +20,7 @@ namespace SYVIZA.Permission
         private const string SQL_GETSONDEPARTMENTWBS_MAX = "SELECT ISNULL(MAX(CAST(RIGHT(DT_WBS,3) AS int)),0)+1 FROM T_E_Sys_Department";
 
         //获取和节点下面子节点的WBS号
-        private const string SQL_GETSONFUNCTIONNODEWBS = "SELECT ISNULL(MAX(CAST(RIGHT(TreeNo_WBS,3) AS int)),0)+1 FROM T_E_Sys_FunNode WHERE LEFT(TreeNo_WBS,3)=@parentWBS";
+        private const string SQL_GETSONFUNCTIONNODEWBS = "SELECT ISNULL(MAX(CAST(RIGHT(TreeNo_WBS,3) AS int)),0)+1 FROM T_E_Sys_FunNode WHERE LEFT(TreeNo_WBS,LEN(@parentWBS))=@parentWBS";
 
         //根据角色ID获取部门数据
         private const string SQL_GETDEPTDATABYROLEID = "Select * from T_E_Sys_Department where DeptID in (SELECT DeptID FROM T_E_Sys_Dept_Role where RoleID = @RoleID) ";
