@@ -327,6 +327,7 @@ CREATE FUNCTION len(text) RETURNS integer LANGUAGE sql IMMUTABLE AS $$ SELECT le
 CREATE FUNCTION charindex(text, text) RETURNS integer LANGUAGE sql IMMUTABLE AS $$ SELECT strpos($2, $1) $$;
 CREATE FUNCTION newid() RETURNS uuid LANGUAGE sql VOLATILE AS $$ SELECT gen_random_uuid() $$;
 CREATE OPERATOR + (LEFTARG = text, RIGHTARG = text, FUNCTION = textcat);
+CREATE DOMAIN standin_bit AS smallint;
 CREATE FUNCTION standin_sum2(integer, smallint) RETURNS integer LANGUAGE sql IMMUTABLE AS
 $$ SELECT CASE WHEN $2 IS NULL THEN $1 ELSE coalesce($1, 0) + $2 END $$;
 CREATE AGGREGATE standin_sum(smallint) (SFUNC = standin_sum2, STYPE = integer);
@@ -684,6 +685,7 @@ CREATE TABLE standin_procedure_params (procname text, ordinal integer, parameter
         var selectNames = stmt == null ? null : Translator.SelectListNames(stmt);
         var cols = new List<Col>();
         for (int i = 0; i < schema.Count; i++) cols.Add(ColumnOf(schema[i], i, rows, Translator.ResultName(schema[i].ColumnName, selectNames, stmt)));
+        MarkBitColumns(schema, cols);
         var tables = _browse ? BrowseInfo(schema, cols) : null;
 
         w.U8(0x81); w.U16(cols.Count);
@@ -755,6 +757,19 @@ CREATE TABLE standin_procedure_params (procname text, ordinal integer, parameter
                 break;
         }
         return col;
+    }
+
+    /// <summary>Table columns declared bit (kept as the smallint domain standin_bit) go out as bit, as SQL Server sends them.</summary>
+    void MarkBitColumns(ReadOnlyCollection<NpgsqlDbColumn> schema, List<Col> cols)
+    {
+        var oids = schema.Where(c => c.TypeOID == 21 && c.TableOID != 0).Select(c => c.TableOID).Distinct().ToList();
+        if (oids.Count == 0) return;
+        var bits = new HashSet<(uint, int)>();
+        using (var cmd = new NpgsqlCommand("SELECT attrelid::bigint, attnum::int FROM pg_attribute WHERE atttypid = 'standin_bit'::regtype AND attrelid IN (" + string.Join(",", oids) + ")", _pg))
+        using (var rd = cmd.ExecuteReader())
+            while (rd.Read()) bits.Add(((uint)rd.GetInt64(0), rd.GetInt32(1)));
+        for (int i = 0; i < cols.Count; i++)
+            if (bits.Contains((schema[i].TableOID, schema[i].ColumnAttributeNumber ?? 0))) { cols[i].Type = Col.BitN; cols[i].Len = 1; }
     }
 
     /// <summary>Browse mode: base tables, key columns, nullability and identity from PostgreSQL's catalog.</summary>

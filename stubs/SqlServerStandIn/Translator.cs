@@ -375,7 +375,8 @@ sealed class Translator
         {
             case "int": case "integer": return "integer";
             case "bigint": return "bigint";
-            case "smallint": case "tinyint": case "bit": return "smallint";
+            case "smallint": case "tinyint": return "smallint";
+            case "bit": return "standin_bit";
             case "decimal": case "numeric": case "dec": return args.Count > 0 ? $"numeric({string.Join(",", args)})" : "numeric(18,0)";
             case "money": return "numeric(19,4)";
             case "smallmoney": return "numeric(10,4)";
