@@ -111,6 +111,7 @@ namespace Security.Tests
 
             links.Tables["T_E_Sys_Dept_Role"].Rows[0].Delete();
             Assert.True(manager.Deal_Department_Role(links));
+            Assert.Null(new Role(roles.Tables["T_E_Sys_Role"].Rows[0]).Departmnet.DepartmentID);
             roles.Tables["T_E_Sys_Role"].Rows[0].Delete();
             Assert.True(manager.DealRole(roles));
             stored.Tables["T_E_Sys_Department"].Rows[0]["IsDel"] = 1;

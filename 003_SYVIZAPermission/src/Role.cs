@@ -233,13 +233,12 @@ namespace SYVIZA.Permission
 			string []tables={"T_E_Sys_Department"};
 			DepartmentData departmentData = new DepartmentData();
 			DB.DAC.FillDataSet(conn,System.Data.CommandType.Text,DepartmentSelectStr,departmentData,tables,paras);
-			// With several linked departments only the first row is used. With none,
-			// Department(null) is returned rather than null, so callers never receive a null
-			// reference.
+			// With several linked departments only the first row is used. With none, an empty
+			// Department is returned rather than null, so callers never receive a null reference.
 			if(departmentData.Tables["T_E_Sys_Department"].Rows.Count>0)
 				return new Department(departmentData.Tables["T_E_Sys_Department"].Rows[0]);
 			else
-				return new Department(null);
+				return new Department();
 		}
 		private Department GetDepartment_Del()
 		{
@@ -256,7 +255,7 @@ namespace SYVIZA.Permission
 			if(departmentData.Tables["T_E_Sys_Department"].Rows.Count>0)
 				return new Department(departmentData.Tables["T_E_Sys_Department"].Rows[0]);
 			else
-				return new Department(null);
+				return new Department();
 		}
 		private Department GetDepartment_Normal()
 		{
@@ -273,7 +272,7 @@ namespace SYVIZA.Permission
 			if(departmentData.Tables["T_E_Sys_Department"].Rows.Count>0)
 				return new Department(departmentData.Tables["T_E_Sys_Department"].Rows[0]);
 			else
-				return new Department(null);
+				return new Department();
 		}
 	}
 
