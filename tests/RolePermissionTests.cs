@@ -97,6 +97,7 @@ namespace Security.Tests
             Assert.True(purview.AddPurviewItem("F1", "R1", "0100000000", 1, 0));
             Assert.True(purview.AddPurviewItem("F2", "R1", "0010000000", 0, 0));
             Assert.True(purview.AddPurviewItem("F1", "R2", "0001000000", 0, 0));
+            Assert.False(purview.AddPurviewItem("F1", "R1", "1111111111", 0, 0));
 
             link.DeptLimit = 1;
             link.FunLimit = "0100000001";
