@@ -161,7 +161,7 @@ namespace Security.Tests
         [Fact]
         public void DataManagerSavesRoleLimitsReadBackWithTheirDepartment()
         {
-            Db.Execute("INSERT INTO T_E_Sys_Department (DeptID, DT_WBS, DT_PWBS, DeptCode, DeptName, DeptType, DeptFlag, DeptDuty, DeptState, Remark, IsDel) VALUES ('D1', '001', '', 'D1', 'sales', '', 0, '', 0, '', 0)");
+            Db.Execute("INSERT INTO T_E_Sys_Department (DeptID, DT_WBS, DT_PWBS, DeptCode, DeptName, DeptType, DeptFlag, DeptDuty, DeptState, Remark, IsDel) VALUES ('D1', '001', '', 'D1', 'sales', 0, 0, '', 0, '', 0)");
             Db.Execute("INSERT INTO T_E_Sys_Dept_Role (DeptRoleID, RoleID, DeptID, HeadshipID, Remark) VALUES ('DR1', 'R1', 'D1', '', '')");
             Role_Limit_Data data = new Role_Limit_Data();
             NewLimit(data, "F1", "1000000000", 1);
