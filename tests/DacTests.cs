@@ -46,6 +46,29 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void ProviderFollowsTheDataBaseTypeSetting()
+        {
+            string config = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(config, "<configuration><appSettings><add key=\"DataBaseType\" value=\"ODBC\" /></appSettings></configuration>");
+            AppDomainSetup setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config };
+            AppDomain domain = AppDomain.CreateDomain("odbc", null, setup);
+            try
+            {
+                domain.DoCallBack(ReportConnectionType);
+                Assert.Equal(typeof(System.Data.Odbc.OdbcConnection).FullName, domain.GetData("connection"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void ReportConnectionType()
+        {
+            AppDomain.CurrentDomain.SetData("connection", DAC.CreateConnection("").GetType().FullName);
+        }
+
+        [Fact]
         public void TextCommandsWriteAndReadRowsByConnectionStringConnectionAndTransaction()
         {
             DAC.ExecuteNonQuery(Cs, CommandType.Text, "INSERT INTO DacProbe (Id, Name) VALUES (@Id, @Name)",
