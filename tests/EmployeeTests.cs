@@ -166,6 +166,7 @@ namespace Security.Tests
         {
             StoreEmployee("E1", "Amy", 0);
             Assert.Equal("Amy", Names(Utility.GetEmpData("ell", "ale")));
+            Assert.Equal("Amy", Names(Utility.GetEmpData("ELL", "sAL")));
             Assert.Equal("Amy", Names(Utility.GetEmpData("", "")));
             Assert.Equal("", Names(Utility.GetEmpData("ell", "Head")));
         }

@@ -51,6 +51,7 @@ namespace Security.Tests
             Assert.True(ann.GetPermissionByFunNodeAndType(PermissionType.CanUse, "F1"));
             Assert.False(ann.GetPermissionByFunNodeAndType(PermissionType.CanDelete, "F1"));
             Assert.False(ann.GetPermissionByFunNodeAndType(PermissionType.CanUse, "F2"));
+            Assert.True(new User("ANN").GetPermissionByFunNodeAndType(PermissionType.CanUse, "F1"));
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 // Stand-in for Microsoft SQL Server, used only for tests and examples on machines without SQL Server.
 // It listens on a loopback port, speaks TDS to Mono's SqlClient and translates every statement to
-// PostgreSQL, where the data lives.
+// PostgreSQL, where the data lives. Text comparisons (=, <>, LIKE, IN) ignore letter case, as the collation it
+// announces (Chinese_PRC_CI_AS) does: character columns get the case-insensitive ICU collation standin_ci, and
+// LIKE becomes ILIKE.
 //
 //   dotnet run --project stubs/SqlServerStandIn -- [--port 14330] [--pg "<Npgsql connection string>"]
 //       [--database Security] schema1.sql schema2.sql ...

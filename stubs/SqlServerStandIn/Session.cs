@@ -328,6 +328,7 @@ CREATE FUNCTION charindex(text, text) RETURNS integer LANGUAGE sql IMMUTABLE AS 
 CREATE FUNCTION newid() RETURNS uuid LANGUAGE sql VOLATILE AS $$ SELECT gen_random_uuid() $$;
 CREATE OPERATOR + (LEFTARG = text, RIGHTARG = text, FUNCTION = textcat);
 CREATE DOMAIN standin_bit AS smallint;
+CREATE COLLATION standin_ci (provider = icu, locale = 'und-u-ks-level2', deterministic = false);
 CREATE FUNCTION standin_sum2(integer, smallint) RETURNS integer LANGUAGE sql IMMUTABLE AS
 $$ SELECT CASE WHEN $2 IS NULL THEN $1 ELSE coalesce($1, 0) + $2 END $$;
 CREATE AGGREGATE standin_sum(smallint) (SFUNC = standin_sum2, STYPE = integer);

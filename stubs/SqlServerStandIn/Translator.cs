@@ -332,6 +332,9 @@ sealed class Translator
                 case "PRIMARY": case "UNIQUE": keyPending = true; Out(k.T); continue;
                 case "ASC": case "DESC": if (keyDepth == depth && depth > 0) continue; Out(k.T); continue;
                 case "GETDATE" when call: Out("getdate"); continue;
+                // LIKE is refused on the case-insensitive collation: ILIKE on the default one instead.
+                case "LIKE": Out("COLLATE \"default\" ILIKE"); continue;
+                case "NOT" when nx != null && nx.Is("LIKE"): Out("COLLATE \"default\" NOT ILIKE"); i++; continue;
             }
             Out(AlwaysQuote.Contains(k.T) ? Ident(k.T) : k.T);
         }
@@ -399,7 +402,8 @@ sealed class Translator
         }
     }
 
-    /// <summary>CREATE TABLE (or a table variable): column types translated, names remembered with their spelling.</summary>
+    /// <summary>CREATE TABLE (or a table variable): column types translated, character columns given the case-insensitive
+    /// collation standin_ci, names remembered with their spelling.</summary>
     public static string TableDefinition(List<Tok> t, int open, string pgName, bool temp, Scope sc)
     {
         int close = Lexer.Match(t, open);
@@ -418,6 +422,7 @@ sealed class Translator
                 if (typeEnd < e && t[typeEnd].Is("(")) typeEnd = Lexer.Match(t, typeEnd) + 1;
                 var tr = new Translator(t, sc);
                 string type = tr.MapType(s + 1, Math.Min(typeEnd, e));
+                if (type.StartsWith("varchar") || type.StartsWith("char(") || type == "text") type += " COLLATE standin_ci";
                 parts.Add(Ident(f.T) + " " + type + " " + ToPg(t, Math.Min(typeEnd, e), e, sc));
             }
             s = e + 1;
