@@ -11,8 +11,15 @@ db=${STANDIN_DB:-Security}
 if [ -z "$(pg_lsclusters -h)" ]; then
   pg_createcluster "$(ls /usr/lib/postgresql | sort -n | tail -1)" main
 fi
-read -r pgver pgname pgport _ < <(pg_lsclusters -h | head -1)
-pg_ctlcluster "$pgver" "$pgname" status >/dev/null || pg_ctlcluster "$pgver" "$pgname" start
+read -r pgver pgname pgport _ _ pgdata _ < <(pg_lsclusters -h | head -1)
+# A server killed with the machine's last session leaves its pid and lock files, and its pid may
+# live on in another process, which fools the status check; it may also still be exiting. Until
+# the server answers, clear those files and start it.
+for _ in 1 2 3 4 5; do
+  pg_isready -q -p "$pgport" && break
+  rm -f "$pgdata/postmaster.pid" "/var/run/postgresql/.s.PGSQL.$pgport.lock"
+  pg_ctlcluster "$pgver" "$pgname" start || sleep 2
+done
 su postgres -c "psql -p $pgport -qc \"ALTER ROLE postgres PASSWORD 'postgres'\"" >/dev/null
 export STANDIN_PG="Host=127.0.0.1;Port=$pgport;Username=postgres;Password=postgres"
 
