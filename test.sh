@@ -40,5 +40,7 @@ grep -q listening "$log" || { cat "$log"; exit 1; }
 
 export SECURITY_CONNECTION="Data Source=127.0.0.1,$port;Initial Catalog=$db;User ID=sa;Password=x"
 status=0
-xvfb-run -a dotnet test Security.sln --no-build || status=$?
+# Mono's WinForms opens and closes a first display connection; Xvfb resets when its last client
+# leaves and can drop a connection made during the reset, so it runs with -noreset.
+xvfb-run -a -s -noreset dotnet test Security.sln --no-build || status=$?
 exit $status
