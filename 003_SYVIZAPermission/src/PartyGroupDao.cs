@@ -415,7 +415,7 @@ namespace SYVIZA.Permission
 		/// Null becomes DBNull.Value because ADO.NET parameters send nothing for a null Value.
 		/// DBNull.Value writes SQL NULL.
 		/// </summary>
-		private static IDataParameter CreateParameter(string name, object value)
+		internal static IDataParameter CreateParameter(string name, object value)
 		{
 			IDataParameter para = DAC.CreateParameter();
 			para.ParameterName = name;

@@ -6,8 +6,35 @@ namespace SYVIZA.Permission
 {
 	internal class PartyUserDao
 	{
+		// The values go in as parameters, named after the columns they fill.
+		private const string USER_VALUES = "@UserName,@LoginPass,@EmployeeID,@isOnline,@ISLock,@RePass,@ISDefault,@CreateDate,@RecentDate,@LockReason,@LoginType,@SignPWD,@LoginIP,@CanMultiLogin,@Remark)";
+		private const string USER_SET = "UserName = @UserName,LoginPass = @LoginPass,EmployeeID = @EmployeeID,isOnline = @isOnline,ISLock = @ISLock,RePass = @RePass,ISDefault = @ISDefault,RecentDate = @RecentDate," +
+			"LockReason = @LockReason,LoginType = @LoginType,SignPWD = @SignPWD,LoginIP = @LoginIP,CanMultiLogin = @CanMultiLogin,Remark = @Remark WHERE UserName = @UserName";
+
 		public PartyUserDao()
 		{
+		}
+
+		private static IDataParameter[] UserParameters(object name, object passWord, object employeeID, object isOnline, object isLock, object rePass, object isDefault, object lastDate, object lockReason, object loginType, object signPassword, object loginIP, object canMultiLogin, object description)
+		{
+			return new IDataParameter[]
+			{
+				PartyGroupDao.CreateParameter("@UserName", name),
+				PartyGroupDao.CreateParameter("@LoginPass", passWord),
+				PartyGroupDao.CreateParameter("@EmployeeID", employeeID),
+				PartyGroupDao.CreateParameter("@isOnline", isOnline),
+				PartyGroupDao.CreateParameter("@ISLock", isLock),
+				PartyGroupDao.CreateParameter("@RePass", rePass),
+				PartyGroupDao.CreateParameter("@ISDefault", isDefault),
+				PartyGroupDao.CreateParameter("@CreateDate", System.DateTime.Today),
+				PartyGroupDao.CreateParameter("@RecentDate", lastDate),
+				PartyGroupDao.CreateParameter("@LockReason", lockReason),
+				PartyGroupDao.CreateParameter("@LoginType", loginType),
+				PartyGroupDao.CreateParameter("@SignPWD", signPassword),
+				PartyGroupDao.CreateParameter("@LoginIP", loginIP),
+				PartyGroupDao.CreateParameter("@CanMultiLogin", canMultiLogin),
+				PartyGroupDao.CreateParameter("@Remark", description)
+			};
 		}
 		public bool AddPartyUserItem(DataRow dr)
 		{
@@ -46,22 +73,10 @@ namespace SYVIZA.Permission
 			try
 			{
 				String commandText = "INSERT INTO T_E_Sys_User(UserName,LoginPass,EmployeeID,isOnline,ISLock,RePass,ISDefault,CreateDate,RecentDate,LockReason,LoginType,SignPWD,LoginIP,CanMultiLogin,Remark) VALUES (";
-				commandText += "'" + UpmsHelper.SqlText(partyUser.Name) + "',";
-				commandText += "'" + UpmsHelper.SqlText(partyUser.PassWord) + "',";
-				commandText += "'" + UpmsHelper.SqlText(partyUser.EmployeeID) + "',";
-				commandText += partyUser.IsOnline + ",";
-				commandText += partyUser.IsLock + ",";
-				commandText += partyUser.RePass + ",";
-				commandText += partyUser.IsDefault + ",";
-				commandText += "'" + System.DateTime.Today + "',";
-				commandText += partyUser.LastDate + ",";
-				commandText += "'" + UpmsHelper.SqlText(partyUser.LockReason) + "',";
-				commandText += partyUser.LoginType + ",";
-				commandText += " '" + UpmsHelper.SqlText(partyUser.SignPassword) + "',";
-				commandText += "'" + UpmsHelper.SqlText(partyUser.LoginIP) + "',";
-				commandText += "'" + UpmsHelper.SqlText(partyUser.CanMultiLogin) + "',";
-				commandText += "'" + UpmsHelper.SqlText(partyUser.Description) + "')";
-				DB.DAC.ExecuteNonQuery(Utility.ConnectString, CommandType.Text,commandText);
+				commandText += USER_VALUES;
+				DB.DAC.ExecuteNonQuery(Utility.ConnectString, CommandType.Text,commandText,UserParameters(partyUser.Name, partyUser.PassWord, partyUser.EmployeeID, partyUser.IsOnline,
+					partyUser.IsLock, partyUser.RePass, partyUser.IsDefault, partyUser.LastDate, partyUser.LockReason, partyUser.LoginType,
+					partyUser.SignPassword, partyUser.LoginIP, partyUser.CanMultiLogin, partyUser.Description));
 				isSuccess=true;
 			}
 			catch
@@ -77,22 +92,10 @@ namespace SYVIZA.Permission
 			try
 			{
 				string commandText = "INSERT INTO T_E_Sys_User(UserName,LoginPass,EmployeeID,isOnline,ISLock,RePass,ISDefault,CreateDate,RecentDate,LockReason,LoginType,SignPWD,LoginIP,CanMultiLogin,Remark) VALUES (";
-				commandText += "'" + UpmsHelper.SqlText(name) + "',";
-				commandText += "'" + UpmsHelper.SqlText(passWord) + "',";
-				commandText += "'" + employeeID + "',";
-				commandText += isOnline + ",";
-				commandText += isLock + ",";
-				commandText += rePass + ",";
-				commandText += isDefault + ",";
-				commandText += "'" + System.DateTime.Today + "',";
-				commandText += lastDate + ",";
-				commandText += "'" + UpmsHelper.SqlText(lockReason) + "',";
-				commandText += loginType + ",";
-				commandText += " '" + signPassword + "',";
-				commandText += "'" + UpmsHelper.SqlText(loginIP) + "',";
-				commandText += "'" + UpmsHelper.SqlText(canMultiLogin) + "',";
-				commandText += "'" + UpmsHelper.SqlText(description) + "')";
-				DB.DAC.ExecuteNonQuery(Utility.ConnectString, CommandType.Text,commandText);
+				commandText += USER_VALUES;
+				DB.DAC.ExecuteNonQuery(Utility.ConnectString, CommandType.Text,commandText,UserParameters(name, passWord, employeeID, isOnline,
+					isLock, rePass, isDefault, lastDate, lockReason, loginType,
+					signPassword, loginIP, canMultiLogin, description));
 				return true;
 			}
 			catch
@@ -137,11 +140,10 @@ namespace SYVIZA.Permission
 		{
 			try
 			{
-				String commandText = "UPDATE T_E_Sys_User SET UserName = '" + UpmsHelper.SqlText(partyUser.Name) + "',LoginPass = '" + UpmsHelper.SqlText(partyUser.PassWord) + "',EmployeeID = '" + UpmsHelper.SqlText(partyUser.EmployeeID) + "',";
-				commandText += "isOnline = " + partyUser.IsOnline + ",ISLock = " + partyUser.IsLock + ",RePass = " + partyUser.RePass + ",ISDefault = " + partyUser.IsDefault + ",RecentDate = " + partyUser.LastDate + ",";
-				commandText += "LockReason = '" + UpmsHelper.SqlText(partyUser.LockReason) + "',LoginType = '" + UpmsHelper.SqlText(partyUser.LoginType) + "',SignPWD = '" + UpmsHelper.SqlText(partyUser.SignPassword) + "',LoginIP = '" + UpmsHelper.SqlText(partyUser.LoginIP) + "',CanMultiLogin = '" + UpmsHelper.SqlText(partyUser.CanMultiLogin) + "',Remark = '" + UpmsHelper.SqlText(partyUser.Description) + "'";
-				commandText += " WHERE UserName = '" + UpmsHelper.SqlText(partyUser.Name) + "'";
-				DB.DAC.ExecuteNonQuery(Utility.ConnectString, CommandType.Text, commandText);
+				String commandText = "UPDATE T_E_Sys_User SET " + USER_SET;
+				DB.DAC.ExecuteNonQuery(Utility.ConnectString, CommandType.Text, commandText, UserParameters(partyUser.Name, partyUser.PassWord, partyUser.EmployeeID, partyUser.IsOnline,
+					partyUser.IsLock, partyUser.RePass, partyUser.IsDefault, partyUser.LastDate, partyUser.LockReason, partyUser.LoginType,
+					partyUser.SignPassword, partyUser.LoginIP, partyUser.CanMultiLogin, partyUser.Description));
 				return true;
 			}
 			catch
@@ -153,11 +155,10 @@ namespace SYVIZA.Permission
 		{
 			try
 			{
-				String commandText = "UPDATE T_E_Sys_User SET UserName = '" + UpmsHelper.SqlText(name) + "',LoginPass = '" + UpmsHelper.SqlText(passWord) + "',EmployeeID = '" + employeeID + "',";
-				commandText += "isOnline = " + isOnline + ",ISLock = " + isLock + ",RePass = " + rePass + ",ISDefault = " + isDefault + ",RecentDate = " + lastDate + ",";
-				commandText += "LockReason = '" + UpmsHelper.SqlText(lockReason) + "',LoginType = '" + loginType + "',SignPWD = '" + signPassword + "',LoginIP = '" + UpmsHelper.SqlText(loginIP) + "',CanMultiLogin = '" + UpmsHelper.SqlText(canMultiLogin) + "',Remark = '" + UpmsHelper.SqlText(description) + "'";
-				commandText += " WHERE UserName = '" + UpmsHelper.SqlText(name) + "'";
-				DB.DAC.ExecuteNonQuery(Utility.ConnectString, CommandType.Text, commandText);
+				String commandText = "UPDATE T_E_Sys_User SET " + USER_SET;
+				DB.DAC.ExecuteNonQuery(Utility.ConnectString, CommandType.Text, commandText, UserParameters(name, passWord, employeeID, isOnline,
+					isLock, rePass, isDefault, lastDate, lockReason, loginType,
+					signPassword, loginIP, canMultiLogin, description));
 				return true;
 			}
 			catch
@@ -166,13 +167,13 @@ namespace SYVIZA.Permission
 			}
 		}
 
-		public bool DeletePartyUserItem(string groupID)
+		public bool DeletePartyUserItem(string userID)
 		{
 			bool isSuccess=false;		
 			try
 			{
-				string commandText = "UPDATE T_E_Sys_User SET IsDel=0 WHERE DeptID='" + UpmsHelper.SqlText(groupID) + "'";
-				DB.DAC.ExecuteNonQuery(Utility.ConnectString, CommandType.Text,commandText);
+				string commandText = "DELETE FROM T_E_Sys_User WHERE UserName=@UserName";
+				DB.DAC.ExecuteNonQuery(Utility.ConnectString, CommandType.Text,commandText,new IDataParameter[] { PartyGroupDao.CreateParameter("@UserName", userID) });
 				isSuccess=true;
 			}
 			catch
@@ -209,6 +210,14 @@ namespace SYVIZA.Permission
 				DataSet partyUserDataSet=new DataSet();
 				String [] tableNames={"tb1"};
 				DB.DAC.FillDataSet(Utility.ConnectString, CommandType.Text, commandText, partyUserDataSet, tableNames);
+				foreach(DataRow dr in partyUserDataSet.Tables[0].Rows)
+				{
+					PartyUser pu = new PartyUser();
+					pu.Name = dr["UserName"].ToString();
+					pu.EmployeeID = dr["EmployeeID"].ToString();
+					pu.PassWord = dr["LoginPass"].ToString();
+					partyUsers.Add(pu);
+				}
 				return partyUsers;
 			}
 			catch
@@ -221,10 +230,10 @@ namespace SYVIZA.Permission
 		{
 			try
 			{
-				String commandText = "SELECT * FROM T_E_Sys_User";
+				String commandText = Utility.SELECT_USERDATA_COMMAND;
 				DataSet partyUserDataSet=new DataSet();
 				String [] tableNames={"tb1"};
-				DB.DAC.FillDataSet(Utility.ConnectString, CommandType.Text,commandText,partyUserDataSet,tableNames);
+				DB.DAC.FillDataSet(Utility.ConnectString, CommandType.Text,commandText,partyUserDataSet,tableNames,PartyGroupDao.CreateParameter("@username", UserID));
 				return partyUserDataSet;
 			}
 			catch
@@ -238,10 +247,10 @@ namespace SYVIZA.Permission
 		{
 			try
 			{
-				String commandText = "SELECT * FROM T_E_Sys_Role WHERE RoleID IN (SELECT RoleID FROM T_E_Sys_Dept_Role WHERE DeptID='" + UpmsHelper.SqlText(UserID) + "')" ;
+				String commandText = "SELECT * FROM T_E_Sys_Role WHERE RoleID IN (SELECT RoleID FROM T_E_Sys_Role_Employee WHERE EmployeeID IN (SELECT EmployeeID FROM T_E_Sys_User WHERE UserName=@UserName))" ;
 				DataSet partyRoleDataSet=new DataSet();
 				String [] tableNames={"tb1"};
-				DB.DAC.FillDataSet(Utility.ConnectString, CommandType.Text,commandText,partyRoleDataSet,tableNames);
+				DB.DAC.FillDataSet(Utility.ConnectString, CommandType.Text,commandText,partyRoleDataSet,tableNames,PartyGroupDao.CreateParameter("@UserName", UserID));
 				return partyRoleDataSet;
 			}
 			catch

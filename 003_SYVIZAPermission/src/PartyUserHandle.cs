@@ -227,8 +227,8 @@ namespace SYVIZA.Permission
 		}
 
 		/// <summary>
-		/// Reads from GetFullPartyRoleByUserID, so each result row must also carry UserName,
-		/// EmployeeID and LoginPass columns. Only those three fields are filled.
+		/// Reads the user's row from GetFullPartyUserByUserID. Only the UserName, EmployeeID and
+		/// LoginPass fields are filled.
 		/// </summary>
 		public ArrayList GetFullPartyUserByUserID(string UserID)
 		{
@@ -237,7 +237,7 @@ namespace SYVIZA.Permission
 			try
 			{
 				PartyUserDao partyUserDriver = new PartyUserDao();
-				DataSet ds = partyUserDriver.GetFullPartyRoleByUserID(UserID);
+				DataSet ds = partyUserDriver.GetFullPartyUserByUserID(UserID);
 
 				// If the query returns no rows, the list is empty, not null; null means an
 				// exception occurred.
