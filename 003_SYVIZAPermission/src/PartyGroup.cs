@@ -13,8 +13,8 @@ namespace SYVIZA.Permission
 		private string pwbs;
 		private string wbs;
 		/// <summary>
-		/// Type is an enum, while Flag, State and IsDel are strings. The DAO passes them to
-		/// parameters as they are.
+		/// Type is a PartyGroupType, whose ID the DAO stores as DeptType, while Flag, State and
+		/// IsDel are strings that the DAO passes to parameters as they are.
 		/// </summary>
 		private PartyGroupType type;
 		private string description;

@@ -68,7 +68,7 @@ namespace SYVIZA.Permission
 					CreateParameter("@DT_PWBS", partyGroup.PWBS),
 					CreateParameter("@DeptCode", partyGroup.Code),
 					CreateParameter("@DeptName", partyGroup.Name),
-					CreateParameter("@DeptType", partyGroup.Type),
+					CreateParameter("@DeptType", partyGroup.Type == null ? null : partyGroup.Type.ID),
 					CreateParameter("@DeptFlag", partyGroup.Flag),
 					CreateParameter("@DeptDuty", partyGroup.Duty),
 					CreateParameter("@DeptState", partyGroup.State),
@@ -185,7 +185,7 @@ namespace SYVIZA.Permission
 					CreateParameter("@DT_PWBS", partyGroup.PWBS),
 					CreateParameter("@DeptCode", partyGroup.Code),
 					CreateParameter("@DeptName", partyGroup.Name),
-					CreateParameter("@DeptType", partyGroup.Type),
+					CreateParameter("@DeptType", partyGroup.Type == null ? null : partyGroup.Type.ID),
 					CreateParameter("@DeptFlag", partyGroup.Flag),
 					CreateParameter("@DeptDuty", partyGroup.Duty),
 					CreateParameter("@DeptState", partyGroup.State),
@@ -253,7 +253,7 @@ namespace SYVIZA.Permission
 			try
 			{
 				string sqlCmd;
-				sqlCmd = "UPDATE T_E_Sys_Department SET IsDel=0 WHERE DeptID=@DeptID";
+				sqlCmd = "UPDATE T_E_Sys_Department SET IsDel=1 WHERE DeptID=@DeptID";
 				IDataParameter[] paras = new IDataParameter[] { CreateParameter("@DeptID", groupID) };
 				DAC.ExecuteNonQuery(Utility.ConnectString, CommandType.Text, sqlCmd, paras);
 				bFlag = true;
@@ -315,9 +315,9 @@ namespace SYVIZA.Permission
 		{
 			try
 			{
-				// Sorting by TreeNo_WBS gives parents before their children when the tree numbers
+				// Sorting by DT_WBS gives parents before their children when the tree numbers
 				// are prefix-based.
-				string SelectCmd = "SELECT * FROM T_E_Sys_Department ORDER BY TreeNo_WBS ";
+				string SelectCmd = "SELECT * FROM T_E_Sys_Department ORDER BY DT_WBS ";
                 DataSet ds = new DataSet();
                 String[] tableNames = new string[] { "tb1" };
                 DAC.FillDataSet(Utility.ConnectString, CommandType.Text, SelectCmd, ds, tableNames);
@@ -337,6 +337,23 @@ namespace SYVIZA.Permission
                 DataSet ds = new DataSet();
                 String[] tableNames = new string[] { "tb1" };
                 DAC.FillDataSet(Utility.ConnectString, CommandType.Text, SelectCmd, ds, tableNames);
+				foreach(DataRow dr in ds.Tables[0].Rows)
+				{
+					PartyGroup partyGroup = new PartyGroup();
+					partyGroup.ID = dr["DeptID"].ToString();
+					partyGroup.WBS = dr["DT_WBS"].ToString();
+					partyGroup.PWBS = dr["DT_PWBS"].ToString();
+					partyGroup.Code = dr["DeptCode"].ToString();
+					partyGroup.Name = dr["DeptName"].ToString();
+					partyGroup.Type = new PartyGroupType();
+					partyGroup.Type.ID = dr["DeptType"].ToString();
+					partyGroup.Flag = dr["DeptFlag"].ToString();
+					partyGroup.Duty = dr["DeptDuty"].ToString();
+					partyGroup.State = dr["DeptState"].ToString();
+					partyGroup.Description = dr["Remark"].ToString();
+					partyGroup.IsDel = dr["IsDel"].ToString();
+					partyGroups.Add(partyGroup);
+				}
 				return partyGroups;
 			}
 			catch
@@ -348,10 +365,10 @@ namespace SYVIZA.Permission
 		{
 			try
 			{
-				string SelectCmd = "SELECT * FROM T_E_Sys_FunNode ORDER BY TreeNo_WBS ";
+				string SelectCmd = Department.USERSELECTSTR;
                 DataSet ds = new DataSet();
                 String[] tableNames = new string[] { "tb1" };
-                DAC.FillDataSet(Utility.ConnectString, CommandType.Text, SelectCmd, ds, tableNames);
+                DAC.FillDataSet(Utility.ConnectString, CommandType.Text, SelectCmd, ds, tableNames, CreateParameter("@DeptID", GroupID));
 				return ds;
 			}
 			catch
@@ -363,9 +380,9 @@ namespace SYVIZA.Permission
 		{
 			try
 			{
-				// Joins each role of the department with its HeadshipID. A role linked to the
-				// department more than once gives more than one row.
-				String SelectCmd = "SELECT A.*,B.HeadshipID FROM T_E_Sys_Role A,T_E_Sys_Dept_Role B WHERE A.RoleID=B.RoleID AND A.RoleID IN (SELECT RoleID FROM T_E_Sys_Dept_Role WHERE DeptID=@DeptID)";
+				// Joins each role of the department with its HeadshipID in this department. A role
+				// linked to the department more than once gives more than one row.
+				String SelectCmd = "SELECT A.*,B.HeadshipID FROM T_E_Sys_Role A,T_E_Sys_Dept_Role B WHERE A.RoleID=B.RoleID AND B.DeptID=@DeptID AND A.RoleID IN (SELECT RoleID FROM T_E_Sys_Dept_Role WHERE DeptID=@DeptID)";
                 DataSet ds = new DataSet();
                 String[] tableNames = new string[] { "tb1" };
                 IDataParameter[] paras = new IDataParameter[] { CreateParameter("@DeptID", GroupID) };

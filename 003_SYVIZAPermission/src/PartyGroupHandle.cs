@@ -154,9 +154,9 @@ namespace SYVIZA.Permission
 				{
 					PartyRole partyRole = (PartyRole)arArrayList[i];
 					PartyRoleHandle partyRoleHandle = new PartyRoleHandle();
-					// The result of each role delete is ignored; a failed role delete does not
-					// stop the group delete.
-					partyRoleHandle.DeletePartyRoleItem(partyRole.ID);
+					// A failed role delete stops the group delete.
+					if(!partyRoleHandle.DeletePartyRoleItem(partyRole.ID))
+						return false;
 				}
 				result = partyGroupDao.DeletePartyGroupItem(groupID);
 			}
@@ -222,9 +222,7 @@ namespace SYVIZA.Permission
 			try
 			{
 				PartyGroupDao partyGroupDao = new PartyGroupDao();
-				// This reads the group's role query, so the UserName, EmployeeID and LoginPass
-				// columns must be present in that result or the catch returns null.
-				DataSet ds = partyGroupDao.GetFullPartyRoleByGroupID(GroupID);
+				DataSet ds = partyGroupDao.GetFullPartyUserByGroupID(GroupID);
 				foreach(DataRow dr in ds.Tables[0].Rows)
 				{
 					PartyUser partyUser = new PartyUser();

@@ -12,12 +12,11 @@ namespace SYVIZA.Permission
 		/// <returns>判断是否删除成功,true为成功,false为失败</returns>
 		public bool DeletePartyRoleItem(string RoleID)
 		{
-			// Always returns false. No delete is done on any path.
 			bool bFlag = false;
 			try
 			{
 				PartyRoleDao partyRoleDao = new PartyRoleDao();
-				bFlag = false;
+				bFlag = partyRoleDao.DeletePartyRoleItem(RoleID);
 			}
 			catch
 			{
