@@ -26,6 +26,24 @@ namespace Security.Tests
                 DAC.ExecuteNonQuery(ConnectionString, CommandType.Text, "DELETE FROM " + table);
         }
 
+        /// <summary>
+        /// Points the permission library at a pool of two connections and returns a check that
+        /// opens both at once: it times out while a call has left one of them open.
+        /// </summary>
+        public static Action TwoConnectionPool()
+        {
+            Utility.ConnectString = ConnectionString + ";Max Pool Size=2;Connect Timeout=2";
+            return () =>
+            {
+                using (IDbConnection first = DAC.CreateConnection(Utility.ConnectString))
+                using (IDbConnection second = DAC.CreateConnection(Utility.ConnectString))
+                {
+                    first.Open();
+                    second.Open();
+                }
+            };
+        }
+
         public static object Scalar(string sql)
         {
             return DAC.ExecuteScalar(ConnectionString, CommandType.Text, sql);

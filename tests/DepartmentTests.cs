@@ -14,7 +14,7 @@ namespace Security.Tests
         {
             Db.Reset("T_E_Sys_Department", "T_E_Sys_Role", "T_E_Sys_Dept_Role", "T_E_Sys_Headship",
                      "T_E_Sys_Rolelimit", "T_E_Sys_DeptLimit", "T_E_Sys_Role_Employee",
-                     "T_E_Sys_Manager", "T_E_Sys_User");
+                     "T_E_Sys_Manager", "T_E_Sys_User", "T_E_Sys_Employee");
         }
 
         private static Manager StoredManager(bool canCreateDept)
@@ -158,6 +158,7 @@ namespace Security.Tests
         public void DealDepartmentRefusesToRemoveADepartmentWithAChildOrARoleAndWritesNothing()
         {
             Manager manager = StoredManager(true);
+            Action noConnectionLeftOpen = Db.TwoConnectionPool();
             // The parent's ID is not its WBS: its children are found by WBS.
             StoreDept("PARENT", "001", "0", "Parent");
             StoreDept("CHILD", "001001", "001", "Child");
@@ -170,9 +171,39 @@ namespace Security.Tests
                 data.Tables["T_E_Sys_Department"].Rows[0]["IsDel"] = 1;
                 AddDept(data, "NEW", "003", "0", "New");
                 Assert.False(manager.DealDepartment(data));
+                noConnectionLeftOpen();
             }
 
             Assert.Equal(0, Count("T_E_Sys_Department WHERE IsDel = 1 OR DeptID = 'NEW'"));
+        }
+
+        [Fact]
+        public void DealDepartmentDeletesARowTheCallerDeleted()
+        {
+            Manager manager = StoredManager(true);
+            StoreDept("D1", "001", "0", "Gone");
+            DepartmentData data = Utility.GetDeptDataByDeptID("D1");
+            data.Tables["T_E_Sys_Department"].Rows[0].Delete();
+
+            Assert.True(manager.DealDepartment(data));
+            Assert.Equal(0, Count("T_E_Sys_Department"));
+        }
+
+        [Fact]
+        public void DealRoleRefusesToRemoveARoleWithEmployeesAndLeavesTheCallersRowDeleted()
+        {
+            Manager manager = StoredManager(true);
+            Action noConnectionLeftOpen = Db.TwoConnectionPool();
+            StoreRole("R1", "D1");
+            Db.Execute("INSERT INTO T_E_Sys_Employee (EmployeeID, EmployeeName, IsDel) VALUES ('EMP', 'Amy', 0)");
+            Db.Execute("INSERT INTO T_E_Sys_Role_Employee (RoleEmployeeID, RoleID, EmployeeID, RoleEmployeeType) VALUES ('E1', 'R1', 'EMP', 0)");
+            RoleData roles = Utility.GetRoleDataByRoleID("R1");
+            roles.Tables["T_E_Sys_Role"].Rows[0].Delete();
+
+            Assert.False(manager.DealRole(roles));
+            noConnectionLeftOpen();
+            Assert.Equal(DataRowState.Deleted, roles.Tables["T_E_Sys_Role"].Rows[0].RowState);
+            Assert.Equal(1, Count("T_E_Sys_Role"));
         }
 
         [Fact]

@@ -100,6 +100,12 @@ namespace Security.Tests
             amy.Tables[0].Rows[0][EmployeeData.ISDEL] = 1;
             Assert.True(boss.DealEmployee(amy));
             Assert.Equal("", Names(Utility.GetAllEmpData()));
+
+            Assert.True(boss.DealEmployee(NewEmployee("E2", "Bob", 0)));
+            EmployeeData bob = Utility.GetEmpDataByEmpID("E2");
+            bob.Tables[0].Rows[0].Delete();
+            Assert.True(boss.DealEmployee(bob));
+            Assert.Equal(0, Rows(Utility.GetEmpDataByEmpID("E2")));
         }
 
         [Fact]
@@ -141,6 +147,10 @@ namespace Security.Tests
             }
             Assert.False(Utility.HasUser("amy"));
             Assert.Equal(0, Rows(Utility.GetAllEmpData()));
+
+            // The committed transaction is no longer used: the next save has its own.
+            Assert.True(boss.DealEmployee(NewEmployee("E2", "Bob", 0)));
+            Assert.Equal(1, Rows(Utility.GetAllEmpData()));
         }
 
         [Fact]
@@ -150,13 +160,28 @@ namespace Security.Tests
             StoreUser("amy", "E1");
             StoreUser("amy2", "E1");
 
+            Manager clerk = StoreManager("clerk", 0);
+            Manager boss = StoreManager("boss", 1);
+            Action noConnectionLeftOpen = Db.TwoConnectionPool();
+
             EmployeeData amy = Utility.GetEmpDataByEmpID("E1");
             amy.Tables[0].Rows[0][EmployeeData.ISDEL] = 1;
-            Assert.False(StoreManager("clerk", 0).DealEmployee(amy));
+            Assert.False(clerk.DealEmployee(amy));
+            noConnectionLeftOpen();
             Assert.Equal(1, Rows(Utility.GetAllEmpData()));
             Assert.True(Utility.HasUser("amy"));
 
-            Assert.True(StoreManager("boss", 1).DealEmployee(amy));
+            // The same removal in a batch whose other row is refused keeps the users as well.
+            amy = Utility.GetEmpDataByEmpID("E1");
+            amy.Tables[0].Rows[0][EmployeeData.ISDEL] = 1;
+            amy.Merge(NewEmployee("E2", new string('n', 101), 0));
+            Assert.False(boss.DealEmployee(amy));
+            Assert.Equal(1, Rows(Utility.GetAllEmpData()));
+            Assert.True(Utility.HasUser("amy2"));
+
+            amy = Utility.GetEmpDataByEmpID("E1");
+            amy.Tables[0].Rows[0][EmployeeData.ISDEL] = 1;
+            Assert.True(boss.DealEmployee(amy));
             Assert.Equal(0, Rows(Utility.GetAllEmpData()));
             Assert.Equal(0, Rows(Utility.GetUserDataByEmpID("E1")));
         }
@@ -228,9 +253,21 @@ namespace Security.Tests
             StoreUser("amy", "E1");
             amy = Utility.GetEmpDataByEmpID("E1");
             amy.Tables[0].Rows[0][EmployeeData.ISDEL] = 1;
+            amy.Merge(NewEmployee("E2", new string('n', 101), 0));
+            Assert.False(manager.DealEmployee(amy));
+            Assert.True(Utility.HasUser("amy"));
+
+            amy = Utility.GetEmpDataByEmpID("E1");
+            amy.Tables[0].Rows[0][EmployeeData.ISDEL] = 1;
             Assert.True(manager.DealEmployee(amy));
             Assert.Equal(0, Rows(Utility.GetAllEmpData()));
             Assert.False(Utility.HasUser("amy"));
+
+            Assert.True(manager.DealEmployee(NewEmployee("E2", "Bob", 0)));
+            EmployeeData bob = Utility.GetEmpDataByEmpID("E2");
+            bob.Tables[0].Rows[0].Delete();
+            Assert.True(manager.DealEmployee(bob));
+            Assert.Equal(0, Rows(Utility.GetEmpDataByEmpID("E2")));
         }
     }
 }

@@ -709,20 +709,30 @@ namespace SYVIZA.Permission
                 {
                     // IsDel is compared as text, so only a value whose string form is exactly "1"
                     // counts as a deletion. For example, 1 or "1" qualify, while true, " 1" and
-                    // null do not.
-                    if (dr["IsDel"].ToString() == "1")
+                    // null do not. Rows the caller deleted go to deleteCmd as they are.
+                    if (dr.RowState != DataRowState.Deleted && dr["IsDel"].ToString() == "1")
                     {
                         string empID=dr["EmployeeID"].ToString();
-                        // The staff member's user accounts are removed first, and only after that
-                        // is the staff row itself marked deleted. If DealUser reports failure, the
-                        // method returns false before the employee table is written.
+                        // The staff member's user accounts are removed first, in this method's
+                        // transaction, and only after that is the staff row itself marked deleted.
+                        // If DealUser reports failure, the method returns false before the
+                        // employee table is written.
                         UserData uData=Utility.GetUserDataByEmpID(empID);
                         foreach(DataRow tDe in uData.Tables["T_E_Sys_User"].Rows)
                         {
                             tDe.Delete();
                         }
-                        if(!DealUser(uData))
-                            return false;
+                        IDbTransaction shared = transaction;
+                        transaction = tran;
+                        try
+                        {
+                            if(!DealUser(uData))
+                                return false;
+                        }
+                        finally
+                        {
+                            transaction = shared;
+                        }
                         // From here the adapter sends this row through deleteCmd instead of
                         // updateCmd, even though it arrived flagged IsDel = 1.
                         dr.Delete();

@@ -1079,10 +1079,11 @@ namespace SYVIZA.Permission
 					// Rows with IsDel "1" are checked before anything is written. A department
 					// that still has child departments, or still has roles, stops the whole batch
 					// with false. These rows are never row-deleted here; they go through the
-					// update command with IsDel set.
+					// update command with IsDel set. Rows the caller deleted go to the delete
+					// command as they are.
 					foreach(System.Data.DataRow dataRow in departmentData.Tables["T_E_Sys_Department"].Rows)
 					{
-						if(dataRow["IsDel"].ToString()=="1")
+						if(dataRow.RowState!=System.Data.DataRowState.Deleted && dataRow["IsDel"].ToString()=="1")
 						{
 							Department department=new Department(dataRow) ;
 							// The argument 1 asks for children one level down only. Any direct
@@ -1091,15 +1092,24 @@ namespace SYVIZA.Permission
 							if(dt.Tables["T_E_Sys_Department"].Rows.Count>0)
 							{
 								ApplicationAssert.CheckCondition(true,"部门存在子部门,删除子部门后才能删除本部门!",ApplicationAssert.LineNumber) ;
-								// This return happens after the private transaction was begun and
-								// before it is committed, and nothing in the batch has been sent
-								// yet.
+								// Nothing in the batch has been sent yet; the private transaction
+								// is rolled back and its connection closed.
+								if(Transaction==null)
+								{
+									trans.Rollback() ;
+									conn.Close() ;
+								}
 								return(false) ;
 							}
 							RoleData role=department.GetRole() ;
 							if(role.Tables["T_E_Sys_Role"].Rows.Count>0)
 							{
 								ApplicationAssert.CheckCondition(true,"部门存在角色,删除角色后才能删除本部门!",ApplicationAssert.LineNumber) ;
+								if(Transaction==null)
+								{
+									trans.Rollback() ;
+									conn.Close() ;
+								}
 								return(false) ;
 							}
 						}
@@ -1618,26 +1628,37 @@ namespace SYVIZA.Permission
 				}
 				// Rows with IsDel "1" become real deletes. Their user accounts are deleted first
 				// through DealUser, and then the employee row itself is marked Deleted so that the
-				// delete command removes it.
+				// delete command removes it. Rows the caller deleted go to the delete command as
+				// they are.
 				foreach(System.Data.DataRow dataRow in employeeData.Tables["T_E_Sys_Employee"].Rows)
 				{
-					if(dataRow["IsDel"].ToString()=="1")
+					if(dataRow.RowState!=System.Data.DataRowState.Deleted && dataRow["IsDel"].ToString()=="1")
 					{
 						// EmployeeID is read before Delete below. Once a row is deleted, its
 						// Current values can no longer be read.
 						string empID=dataRow["EmployeeID"].ToString() ;
 						// The user rows are fetched outside this transaction. DealUser then writes
-						// their deletion in Transaction when one is set, or otherwise in
-						// DealUser's own separate transaction.
+						// their deletion in this method's transaction, which it takes as the
+						// shared one for that call, so they are committed or rolled back with the
+						// employees.
 						UserData userData=Utility.GetUserDataByEmpID(empID) ;
 						foreach(System.Data.DataRow dr in userData.Tables["T_E_Sys_User"].Rows)
 						{
 							dr.Delete() ;
 						}
+						System.Data.IDbTransaction shared=transaction ;
+						transaction=trans ;
+						bool usersDeleted=DealUser(userData) ;
+						transaction=shared ;
 						// If DealUser fails or CanCreateUser is off, the whole employee batch
 						// stops with false before any employee row is written.
-						if(DealUser(userData)==false)
+						if(usersDeleted==false)
 						{
+							if(Transaction==null)
+							{
+								trans.Rollback() ;
+								conn.Close() ;
+							}
 							return(false) ;
 						}
 						// Deleting a row while enumerating Rows is allowed here. Delete only
@@ -1831,6 +1852,13 @@ namespace SYVIZA.Permission
 							if(employeeData.Tables["T_E_Sys_Employee"].Rows.Count>0)
 							{
 								ApplicationAssert.CheckCondition(true,"角色存在员工,删除员工后才能删除本角色!",ApplicationAssert.LineNumber) ;
+								// The caller's row is left deleted, as it came in.
+								dataRow.Delete() ;
+								if(Transaction==null)
+								{
+									trans.Rollback() ;
+									conn.Close() ;
+								}
 								return(false) ;
 							}
 							// The deletion is restored so that the adapter still sends the delete
