@@ -172,7 +172,9 @@ namespace Security.Tests
             Db.Execute("INSERT INTO T_E_Sys_Employee (EmployeeID, EmployeeName, IsDel) VALUES ('E1', 'Amy Wong', 0)");
             Db.Execute("INSERT INTO T_E_Sys_Role_Employee (RoleEmployeeID, RoleID, EmployeeID, RoleEmployeeType) VALUES ('RE1', 'R1', 'E1', 0)");
             StoreUser("amy", "old", "E1");
+            StoreUser("bob", "pw", "E2");
 
+            Assert.Equal("amy", new User("bob").GetUserDataByUserName("amy").Tables[UserData.USER_TABLENAME].Rows[0][UserData.USERNAME]);
             DataSet found = Utility.GetUserData("ale", "ell", "Wong");
             Assert.Equal("amy", found.Tables[0].Rows[0]["UserName"]);
             Assert.Equal("Sales", found.Tables[0].Rows[0]["SearchDept"]);

@@ -213,8 +213,7 @@ namespace SYVIZA.Permission
 			IDbConnection con = SYVIZA.DB.DAC.CreateConnection(ConStr);
 			IDataParameter param = SYVIZA.DB.DAC.CreateParameter();
 			param.ParameterName = "@UserName";
-			// The query is bound to this instance's UserName, not to the userName argument.
-			param.Value = this.UserName;
+			param.Value = userName;
 			IDataParameter[] paramArray = SYVIZA.DB.DAC.CreateParameterArray(1);
 			paramArray[0] = param;
 			string[] tableNames=new string[]{"T_E_Sys_User"}; 
