@@ -1098,11 +1098,12 @@ namespace SYVIZA.Permission
             IDbCommand deleteDataSetCommand = DAC.CreateCommand(adapter, BuilderCommandType.Delete);
 
             // With AutoBuild off, only delete and update take hand-written text from
-            // BuilderCommandText. The insert command always keeps the generated text.
-            if (!this.AutoBuild) deleteDataSetCommand.CommandText = BuilderCommandText(dataSetType, BuilderCommandType.Delete);
+            // BuilderCommandText, which has it for DepartmentData alone; the other types and the
+            // insert command keep the generated text.
+            if (!this.AutoBuild && dataSetType == DataSetType.DepartmentData) deleteDataSetCommand.CommandText = BuilderCommandText(dataSetType, BuilderCommandType.Delete);
 
             IDbCommand updateDataSetCommand = DAC.CreateCommand(adapter, BuilderCommandType.Update);
-            if (!this.AutoBuild) updateDataSetCommand.CommandText = BuilderCommandText(dataSetType, BuilderCommandType.Update);
+            if (!this.AutoBuild && dataSetType == DataSetType.DepartmentData) updateDataSetCommand.CommandText = BuilderCommandText(dataSetType, BuilderCommandType.Update);
             IDbCommand insertDataSetCommand = DAC.CreateCommand(adapter, BuilderCommandType.Add);
             //命令的执行
 

@@ -241,7 +241,8 @@ namespace SYVIZA.Permission
 
         /// <summary>
         /// Sends a single batch that reads the node's WBS number first, then deletes its role
-        /// links, the node itself, and the rows whose parent WBS equals that number.
+        /// links, the node itself, and the rows whose parent WBS equals that number with their
+        /// role links.
         /// </summary>
         public bool DeleteFunctionNodeItem(string funID)
         {
@@ -262,8 +263,9 @@ namespace SYVIZA.Permission
                 sqlCmd = sqlCmd + "SELECT @DT_WBS=TreeNo_WBS  FROM T_E_Sys_FunNode WHERE FunNo=@DT_ID" + Convert.ToChar(13);
                 sqlCmd = sqlCmd + "DELETE FROM T_E_Sys_Rolelimit WHERE FunNo=@DT_ID" + Convert.ToChar(13);
                 sqlCmd = sqlCmd + "DELETE FROM T_E_Sys_FunNode WHERE FunNo=@DT_ID" + Convert.ToChar(13);
-                // Removes direct children only; grandchildren keep a parent WBS that no longer
-                // exists.
+                // Removes direct children only, with their role links; grandchildren keep a parent
+                // WBS that no longer exists.
+                sqlCmd = sqlCmd + "DELETE FROM T_E_Sys_Rolelimit WHERE FunNo IN (SELECT FunNo FROM T_E_Sys_FunNode WHERE TreeNo_PWBS=@DT_WBS)" + Convert.ToChar(13);
                 sqlCmd = sqlCmd + "DELETE FROM T_E_Sys_FunNode WHERE TreeNo_PWBS=@DT_WBS" + Convert.ToChar(13);
                 DAC.ExecuteNonQuery(Utility.ConnectString, CommandType.Text, sqlCmd);
                 ret = true;

@@ -26,17 +26,21 @@ namespace SYVIZA.Permission
 				paramRoleID.Value = roleID;
 				IDataParameter[] parms = DAC.CreateParameterArray(1);
 				parms[0] = paramRoleID;
-				IDataReader dr = DAC.ExecuteReader(Utility.ConnectString,System.Data.CommandType.Text,strSql,parms);
-				// When several departments hold the role, each row overwrites the last, so only
-				// the final department read is returned.
-				while(dr.Read())
+				// The using block closes the reader, and with it the connection, even when a read
+				// throws.
+				using(IDataReader dr = DAC.ExecuteReader(Utility.ConnectString,System.Data.CommandType.Text,strSql,parms))
 				{
-					string strName = dr["DeptName"].ToString();
-					string strID = dr["DeptID"].ToString();
-					partyGroup.ID = strID;
-					partyGroup.Name = strName;
+					// When several departments hold the role, each row overwrites the last, so
+					// only the final department read is returned.
+					while(dr.Read())
+					{
+						string strName = dr["DeptName"].ToString();
+						string strID = dr["DeptID"].ToString();
+						partyGroup.ID = strID;
+						partyGroup.Name = strName;
+					}
+					dr.Close();
 				}
-				dr.Close();
 
 				
 				return partyGroup;
