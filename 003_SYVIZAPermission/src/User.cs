@@ -269,9 +269,7 @@ namespace SYVIZA.Permission
 		public DepartmentData GetAllDataDeptWithFunPermission(string funNo,PermissionType permissionType)
 		{
 			//先得到用户的角色权限
-			RoleData rd=new RoleData();
-			// The new RoleData made on the line above is replaced at once by the queried one.
-			rd=this.RoleInfo ;
+			RoleData rd=this.RoleInfo ;
 			//接着，如果用户的角色存在则读出角色ID和查询此角色具有的具有有权限检测的功能模块的数据权限对应的机构
 			if(rd.Tables["T_E_Sys_Role"].Rows.Count>0)
 			{
@@ -326,8 +324,7 @@ namespace SYVIZA.Permission
 		public DepartmentData GetOwnDataDeptWithFunPermission(string funNo,PermissionType permissionType)
 		{
 			//先得到用户的角色权限
-			RoleData rd=new RoleData();
-			rd=this.RoleInfo ;
+			RoleData rd=this.RoleInfo ;
 			//接着，如果用户的角色存在则读出角色ID和查询此角色具有的具有有权限检测的功能模块的数据权限对应的机构
 			if(rd.Tables["T_E_Sys_Role"].Rows.Count>0)
 			{
@@ -372,8 +369,7 @@ namespace SYVIZA.Permission
 		/// <returns>具有一定权限的功能结点数据集合</returns>
 		public FunNodeData GetPermissionFunNode(PermissionType permissionType,string ParentWBS,string webID)
 		{
-			RoleData rd=new RoleData();
-			rd=this.RoleInfo ;
+			RoleData rd=this.RoleInfo ;
 			//接着，如果用户的角色存在则读出角色ID和查询此角色具有的具有有权限检测的功能模块的功能机构
 			if(rd.Tables["T_E_Sys_Role"].Rows.Count>0)
 			{
@@ -433,8 +429,7 @@ namespace SYVIZA.Permission
 		}
 		public FunNodeData GetPermissionFunNode(PermissionType permissionType)
 		{
-			RoleData rd=new RoleData();
-			rd=this.RoleInfo ;
+			RoleData rd=this.RoleInfo ;
 			//接着，如果用户的角色存在则读出角色ID和查询此角色具有的具有有权限检测的功能模块的功能机构
 			if(rd.Tables["T_E_Sys_Role"].Rows.Count>0)
 			{
@@ -476,8 +471,7 @@ namespace SYVIZA.Permission
 		/// <returns>返回是否含有权限（true or false）</returns>
 		public bool GetPermissionByFunNodeAndType(PermissionType permissionType,string funNo)
 		{
-			RoleData rd=new RoleData();
-			rd=this.RoleInfo ;
+			RoleData rd=this.RoleInfo ;
 
 			//接着，如果用户的角色存在则读出角色ID和查询此角色具有的具有有权限检测的功能模块的功能机构
 			if(rd.Tables["T_E_Sys_Role"].Rows.Count>0)
@@ -526,8 +520,7 @@ namespace SYVIZA.Permission
 		public Role_Limit_Data GetPermissionDetail()
 		{
 			//先得到用户的角色权限
-			RoleData rd=new RoleData();
-			rd=this.RoleInfo ;
+			RoleData rd=this.RoleInfo ;
 			//接着，如果用户的角色存在则读出角色ID和查询此角色具有的具有有权限检测的功能模块的功能机构
 			if(rd.Tables["T_E_Sys_Role"].Rows.Count>0)
 			{
