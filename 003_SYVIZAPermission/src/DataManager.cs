@@ -1134,7 +1134,7 @@ namespace SYVIZA.Permission
                 {
                     // Rollback discards every change of this call, so the data set is either saved
                     // entirely or not at all.
-                    tran.Rollback(); ;
+                    tran.Rollback();
                     ApplicationAssert.CheckCondition(true,"数据源操作发生错误：" + e.Message, ApplicationAssert.LineNumber);
                     return false;
                 }

@@ -56,8 +56,6 @@ namespace SYVIZA.Permission
 			bool bFlag = false;
 			try
 			{
-				string guid;
-				guid = System.Guid.NewGuid().ToString();
 				string sqlCmd;
 				sqlCmd = "INSERT INTO T_E_Sys_Department(DeptID,DT_WBS,DT_PWBS,DeptCode,DeptName,DeptType,DeptFlag,DeptDuty,DeptState,Remark,IsDel) "+
 							"VALUES (@DeptID,@DT_WBS,@DT_PWBS,@DeptCode,@DeptName,@DeptType,@DeptFlag,@DeptDuty,@DeptState,@Remark,@IsDel)";

@@ -80,9 +80,6 @@ namespace SYVIZA.Permission
 			string canMultiLogin,
 			string description)
 		{
-			// This object is never used; the arguments are passed straight to the DAO.
-			PartyUser partyUser = new PartyUser();
-
 			bool ret = false;
 			
 			try

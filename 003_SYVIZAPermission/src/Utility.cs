@@ -32,7 +32,7 @@ namespace SYVIZA.Permission
             set { m_connectstring = value; }
         }
 
-        private static string m_connectstring = ConnectString;
+        private static string m_connectstring;
         #endregion
 
         #region 公共静态方法
@@ -1141,8 +1141,7 @@ namespace SYVIZA.Permission
             }
             catch
             {
-                dsTree = null;
-                return dsTree;
+                return null;
             }
         }
 
