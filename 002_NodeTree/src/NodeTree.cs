@@ -58,19 +58,18 @@ public class NodeTree : TreeView {
     public void init() {
         // An empty parent WBS selects the rows whose RC_PWBS is empty, which form the top level.
         DataSet DsTree = this.GetRationTreeByPWBS("");
-        ResetTree(DsTree, (TreeView) this, "所有节点", 1);
+        ResetTree(DsTree, this, "所有节点", 1);
     }
 
     // 重设 TreeView 的树状结构
     public static void ResetTree(DataSet ds, TreeNode maintree, string Root, int LevelNum) {
-        TreeNode item = new TreeNode();
+        TreeNode item;
         DataTable myTable = ds.Tables[0];
         maintree.Nodes.Clear();
         for(int i = 0;i < ds.Tables[0].Rows.Count;i++) {
             item = new TreeNode();
             item.Text = myTable.Rows[i]["DeptName"].ToString();
             string[] strTags = new string[3];
-            item.Text = myTable.Rows[i]["DeptName"].ToString();
             strTags[0] = myTable.Rows[i]["DT_WBS"].ToString();
             strTags[1] = myTable.Rows[i]["DeptId"].ToString();
             strTags[2] = myTable.Rows[i]["isdefine"].ToString();
@@ -80,7 +79,7 @@ public class NodeTree : TreeView {
                 item.Nodes.Add(new TreeNode("d", -100, -100));
             // Only the exact string "yes" in isdefine gives the defined icon; other values keep
             // index 0.
-            if(strTags[2].ToString() == "yes") {
+            if(strTags[2] == "yes") {
                 item.ImageIndex = 2;
                 item.SelectedImageIndex = 2;
             }
@@ -93,14 +92,13 @@ public class NodeTree : TreeView {
     /// Same as the TreeNode overload, but fills the control's top level.
     /// </summary>
     public static void ResetTree(DataSet ds, TreeView maintree, string Root, int LevelNum) {
-        TreeNode item = new TreeNode();
+        TreeNode item;
         DataTable myTable = ds.Tables[0];
         maintree.Nodes.Clear();
         for(int i = 0;i < ds.Tables[0].Rows.Count;i++) {
             item = new TreeNode();
             item.Text = myTable.Rows[i]["DeptName"].ToString();
             string[] strTags = new string[3];
-            item.Text = myTable.Rows[i]["DeptName"].ToString();
             strTags[0] = myTable.Rows[i]["DT_WBS"].ToString();
             strTags[1] = myTable.Rows[i]["DeptId"].ToString();
             strTags[2] = myTable.Rows[i]["isdefine"].ToString();
@@ -108,7 +106,7 @@ public class NodeTree : TreeView {
             item.ImageIndex = 0;
             if(myTable.Rows[i]["soncount"].ToString() != "0")
                 item.Nodes.Add(new TreeNode("d", -100, -100));
-            if(strTags[2].ToString() == "yes") {
+            if(strTags[2] == "yes") {
                 //定额根节点显示为特殊颜色    
                 item.ImageIndex = 2;
                 item.SelectedImageIndex = 2;
