@@ -717,16 +717,16 @@ namespace SYVIZA.Permission
                         // transaction, and only after that is the staff row itself marked deleted.
                         // If DealUser reports failure, the method returns false before the
                         // employee table is written.
-                        UserData uData=Utility.GetUserDataByEmpID(empID);
-                        foreach(DataRow tDe in uData.Tables["T_E_Sys_User"].Rows)
+                        UserData userData=Utility.GetUserDataByEmpID(empID);
+                        foreach(DataRow userRow in userData.Tables["T_E_Sys_User"].Rows)
                         {
-                            tDe.Delete();
+                            userRow.Delete();
                         }
                         IDbTransaction shared = transaction;
                         transaction = tran;
                         try
                         {
-                            if(!DealUser(uData))
+                            if(!DealUser(userData))
                                 return false;
                         }
                         finally

@@ -3306,7 +3306,7 @@ namespace SYVIZA.Permission
 		{
 			get
 			{
-				return(GetimPowerRole()) ;
+				return(GetImPowerRole()) ;
 			}
 		}
 
@@ -3383,7 +3383,7 @@ namespace SYVIZA.Permission
 		/// 取得管理员具有权限的部门信息
 		/// </summary>
 		/// <returns>具有权限的部门信息</returns>
-		private Role GetimPowerRole()
+		private Role GetImPowerRole()
 		{
 			// Uses the first row of RoleInfo. An empty role table throws IndexOutOfRangeException
 			// here.

@@ -149,10 +149,10 @@ namespace SYVIZA.Permission
 			{
 				PartyGroupDao partyGroupDao = new PartyGroupDao();
 				// Every role of the group is deleted before the group row itself.
-				ArrayList arArrayList = this.GetFullPartyRoleByGroupID(groupID);
-				for(int i=0;i<arArrayList.Count;i++)
+				ArrayList partyRoles = this.GetFullPartyRoleByGroupID(groupID);
+				for(int i=0;i<partyRoles.Count;i++)
 				{
-					PartyRole partyRole = (PartyRole)arArrayList[i];
+					PartyRole partyRole = (PartyRole)partyRoles[i];
 					PartyRoleHandle partyRoleHandle = new PartyRoleHandle();
 					// A failed role delete stops the group delete.
 					if(!partyRoleHandle.DeletePartyRoleItem(partyRole.ID))
@@ -218,7 +218,7 @@ namespace SYVIZA.Permission
 		/// </summary>
 		public ArrayList GetFullPartyUserByGroupID(string GroupID)
 		{
-			ArrayList arArrayList = new ArrayList();
+			ArrayList partyUsers = new ArrayList();
 			try
 			{
 				PartyGroupDao partyGroupDao = new PartyGroupDao();
@@ -229,9 +229,9 @@ namespace SYVIZA.Permission
 					partyUser.Name = dr["UserName"].ToString();
 					partyUser.EmployeeID = dr["EmployeeID"].ToString();
 					partyUser.PassWord = dr["LoginPass"].ToString();
-					arArrayList.Add(partyUser);
+					partyUsers.Add(partyUser);
 				}
-				return arArrayList;
+				return partyUsers;
 			}
 			catch
 			{
@@ -243,7 +243,7 @@ namespace SYVIZA.Permission
 		/// </summary>
 		public ArrayList GetFullPartyRoleByGroupID(string GroupID)
 		{
-			ArrayList arArrayList = new ArrayList();
+			ArrayList partyRoles = new ArrayList();
 			try
 			{
 				PartyGroupDao partyGroupDao = new PartyGroupDao();
@@ -258,9 +258,9 @@ namespace SYVIZA.Permission
 					partyRole.State = int.Parse(dr["RoleState"].ToString());
 					partyRole.Description = dr["RoleNotes"].ToString();
 					partyRole.Duty = dr["HeadshipID"].ToString();
-					arArrayList.Add(partyRole);
+					partyRoles.Add(partyRole);
 				}
-				return arArrayList;
+				return partyRoles;
 			}
 			catch
 			{

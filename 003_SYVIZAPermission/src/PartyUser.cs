@@ -30,7 +30,7 @@ namespace SYVIZA.Permission
 		{
 			get
 			{
-				return GetimPowerRole();
+				return GetImPowerRole();
 			}
 		}
 
@@ -82,7 +82,7 @@ namespace SYVIZA.Permission
 			}
 		}
 
-		private PartyRole GetimPowerRole()
+		private PartyRole GetImPowerRole()
 		{
 			PartyRole role = new PartyRole();
 			return role;
