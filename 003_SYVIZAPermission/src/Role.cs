@@ -84,18 +84,18 @@ namespace SYVIZA.Permission
 		/// </summary>
 		private string Role_LimitSelectStr="select RoleFunctionID,RoleID,IsDealOwen,FunNo,FunLimit,DeptLimit  from T_E_Sys_Rolelimit where RoleID=@RoleId and DeptLimit=0";
 
-		private string Role_LimitSelectStr2="select RoleFunctionID,RoleID,IsDealOwen,FunNo,FunLimit,DeptLimit  from T_E_Sys_Rolelimit where RoleID=@RoleId and DeptLimit=1";
+		private string Role_LimitWithDepartmentSelectStr="select RoleFunctionID,RoleID,IsDealOwen,FunNo,FunLimit,DeptLimit  from T_E_Sys_Rolelimit where RoleID=@RoleId and DeptLimit=1";
 
 		/// <summary>
 		/// IsDel=1 picks deleted employees; the next query, with IsDel=0, picks current ones.
 		/// </summary>
-		private string EmployeeSelectStr1="select EmployeeID,EmployeeName,Sex,Birthday,Folk,Marriage,IDcard,Address,City,ZipCode,Degree,TechTitle,Political,Picture,HeadShip,Homephone,Cellphone,Officephone1,Officephone2,EnglishLevel,Speciality,Major,GraduateSchool,Remark,IsDel from T_E_Sys_Employee where IsDel =1 and EmployeeID in (select EmployeeID  from T_E_Sys_Role_Employee where RoleID=@RoleId)";
+		private string EmployeeSelectStr_Del="select EmployeeID,EmployeeName,Sex,Birthday,Folk,Marriage,IDcard,Address,City,ZipCode,Degree,TechTitle,Political,Picture,HeadShip,Homephone,Cellphone,Officephone1,Officephone2,EnglishLevel,Speciality,Major,GraduateSchool,Remark,IsDel from T_E_Sys_Employee where IsDel =1 and EmployeeID in (select EmployeeID  from T_E_Sys_Role_Employee where RoleID=@RoleId)";
 
-		private string EmployeeSelectStr2="select EmployeeID,EmployeeName,Sex,Birthday,Folk,Marriage,IDcard,Address,City,ZipCode,Degree,TechTitle,Political,Picture,HeadShip,Homephone,Cellphone,Officephone1,Officephone2,EnglishLevel,Speciality,Major,GraduateSchool,Remark,IsDel from T_E_Sys_Employee where IsDel =0 and EmployeeID in (select EmployeeID  from T_E_Sys_Role_Employee where RoleID=@RoleId)";
+		private string EmployeeSelectStr_Normal="select EmployeeID,EmployeeName,Sex,Birthday,Folk,Marriage,IDcard,Address,City,ZipCode,Degree,TechTitle,Political,Picture,HeadShip,Homephone,Cellphone,Officephone1,Officephone2,EnglishLevel,Speciality,Major,GraduateSchool,Remark,IsDel from T_E_Sys_Employee where IsDel =0 and EmployeeID in (select EmployeeID  from T_E_Sys_Role_Employee where RoleID=@RoleId)";
 		
-		private string DepartmentSelectStr1="select DeptID,DT_WBS,DT_PWBS,DeptCode,DeptName,DeptType,DeptFlag,DeptCode,DeptDuty,DeptState,Remark,IsDel from T_E_Sys_Department where IsDel=1 and DeptID in(select DeptID from T_E_Sys_Dept_Role where RoleID in (select RoleID from T_E_Sys_Role where RoleID=@RoleId))";
+		private string DepartmentSelectStr_Del="select DeptID,DT_WBS,DT_PWBS,DeptCode,DeptName,DeptType,DeptFlag,DeptCode,DeptDuty,DeptState,Remark,IsDel from T_E_Sys_Department where IsDel=1 and DeptID in(select DeptID from T_E_Sys_Dept_Role where RoleID in (select RoleID from T_E_Sys_Role where RoleID=@RoleId))";
 
-		private string DepartmentSelectStr2="select DeptID,DT_WBS,DT_PWBS,DeptCode,DeptName,DeptType,DeptFlag,DeptCode,DeptDuty,DeptState,Remark,IsDel from T_E_Sys_Department where IsDel=0 and DeptID in(select DeptID from T_E_Sys_Dept_Role where RoleID in (select RoleID from T_E_Sys_Role where RoleID=@RoleId))";
+		private string DepartmentSelectStr_Normal="select DeptID,DT_WBS,DT_PWBS,DeptCode,DeptName,DeptType,DeptFlag,DeptCode,DeptDuty,DeptState,Remark,IsDel from T_E_Sys_Department where IsDel=0 and DeptID in(select DeptID from T_E_Sys_Dept_Role where RoleID in (select RoleID from T_E_Sys_Role where RoleID=@RoleId))";
 
 		private string ConStr = Utility.ConnectString;
 
@@ -147,7 +147,7 @@ namespace SYVIZA.Permission
 			paras[0] = para;
 			string []tables={"T_E_Sys_Employee"};
 			EmployeeData employeeData = new EmployeeData();
-			DB.DAC.FillDataSet(conn,System.Data.CommandType.Text,EmployeeSelectStr2,employeeData,tables,paras);
+			DB.DAC.FillDataSet(conn,System.Data.CommandType.Text,EmployeeSelectStr_Normal,employeeData,tables,paras);
 			return employeeData;
 		}
 		/// <summary>
@@ -164,7 +164,7 @@ namespace SYVIZA.Permission
 			paras[0] = para;
 			string []tables={"T_E_Sys_Employee"};
 			EmployeeData employeeData = new EmployeeData();
-			DB.DAC.FillDataSet(conn,System.Data.CommandType.Text,EmployeeSelectStr1,employeeData,tables,paras);
+			DB.DAC.FillDataSet(conn,System.Data.CommandType.Text,EmployeeSelectStr_Del,employeeData,tables,paras);
 			return employeeData;
 		}
 		/// <summary>
@@ -181,7 +181,7 @@ namespace SYVIZA.Permission
 			paras[0] = para;
 			string []tables={"T_E_Sys_Rolelimit"};
 			Role_Limit_Data role_data = new Role_Limit_Data();
-			DB.DAC.FillDataSet(conn,System.Data.CommandType.Text,Role_LimitSelectStr2,role_data,tables,paras);
+			DB.DAC.FillDataSet(conn,System.Data.CommandType.Text,Role_LimitWithDepartmentSelectStr,role_data,tables,paras);
 			return role_data;
 		}
 		/// <summary>
@@ -251,7 +251,7 @@ namespace SYVIZA.Permission
 			paras[0] = para;
 			string []tables={"T_E_Sys_Department"};
 			DepartmentData departmentData = new DepartmentData();
-			DB.DAC.FillDataSet(conn,System.Data.CommandType.Text,DepartmentSelectStr1,departmentData,tables,paras);
+			DB.DAC.FillDataSet(conn,System.Data.CommandType.Text,DepartmentSelectStr_Del,departmentData,tables,paras);
 			if(departmentData.Tables["T_E_Sys_Department"].Rows.Count>0)
 				return new Department(departmentData.Tables["T_E_Sys_Department"].Rows[0]);
 			else
@@ -268,7 +268,7 @@ namespace SYVIZA.Permission
 			paras[0] = para;
 			string []tables={"T_E_Sys_Department"};
 			DepartmentData departmentData = new DepartmentData();
-			DB.DAC.FillDataSet(conn,System.Data.CommandType.Text,DepartmentSelectStr2,departmentData,tables,paras);
+			DB.DAC.FillDataSet(conn,System.Data.CommandType.Text,DepartmentSelectStr_Normal,departmentData,tables,paras);
 			if(departmentData.Tables["T_E_Sys_Department"].Rows.Count>0)
 				return new Department(departmentData.Tables["T_E_Sys_Department"].Rows[0]);
 			else

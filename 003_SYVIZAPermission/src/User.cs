@@ -100,7 +100,7 @@ namespace SYVIZA.Permission
 		/// these departments.
 		/// </summary>
 		private string DepartmentSelectStr="select DeptID,DT_WBS,DT_PWBS,DeptCode,DeptName,DeptType,DeptFlag,DeptCode,DeptDuty,DeptState,Remark,IsDel from T_E_Sys_Department where DeptID in(select DeptID from T_E_Sys_Dept_Role where RoleID in (select RoleID from T_E_Sys_Role where RoleID in (select RoleID from T_E_Sys_Role_Employee where RoleEmployeeType=0 and EmployeeID in (select EmployeeID from T_E_Sys_Employee where EmployeeID=(select EmployeeID  from T_E_Sys_User where UserName=@UserName)))))";
-		private string FunlimitSelectStr2="select FunNo from T_E_Sys_Rolelimit where RoleID in ('";
+		private string FunlimitSelectStr="select FunNo from T_E_Sys_Rolelimit where RoleID in ('";
 		/// <summary>
 		/// Sums each of the ten FunLimit digit positions across all of the user's roles for one
 		/// FunNo and joins the sums back into one string. For example, roles with "1100000000" and
@@ -108,8 +108,8 @@ namespace SYVIZA.Permission
 		/// so the result can be longer than ten characters and later positions shift. IsDealOwen is
 		/// summed the same way.
 		/// </summary>
-		private string FunlimitSelectStr3="select FunNo AS RoleFunctionID,FunNo,(CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,1,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,2,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,3,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,4,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,5,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,6,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,7,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,8,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,9,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,10,1) AS int)))) AS FunLimit,SUM(IsDealOwen) AS IsDealOwen from T_E_Sys_Rolelimit where RoleID in ('";
-		private string DepartmentSelectStr2="select DeptID,DT_WBS,DT_PWBS,DeptCode,DeptName,DeptType,DeptFlag,DeptCode,DeptDuty,DeptState,Remark,IsDel from T_E_Sys_Department where DeptID in (select DeptID from T_E_Sys_Dept_Role where RoleID in(select RoleID from T_E_Sys_Rolelimit where FunNo=@Funno and RoleID in('";
+		private string FunlimitSumSelectStr="select FunNo AS RoleFunctionID,FunNo,(CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,1,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,2,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,3,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,4,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,5,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,6,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,7,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,8,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,9,1) AS int)))+CONVERT(varchar(3),SUM(CAST(SUBSTRING(FunLimit,10,1) AS int)))) AS FunLimit,SUM(IsDealOwen) AS IsDealOwen from T_E_Sys_Rolelimit where RoleID in ('";
+		private string FunlimitDepartmentSelectStr="select DeptID,DT_WBS,DT_PWBS,DeptCode,DeptName,DeptType,DeptFlag,DeptCode,DeptDuty,DeptState,Remark,IsDel from T_E_Sys_Department where DeptID in (select DeptID from T_E_Sys_Dept_Role where RoleID in(select RoleID from T_E_Sys_Rolelimit where FunNo=@Funno and RoleID in('";
 		private string FunNodeSelectStr="select DispState,DispStyle,FunName,FunNo,FunType,IsNavMenu,LinkFile,LinkState,OrderId,ParamCollection,TreeNo_WBS,TreeNo_PWBS,Ws_WebID  from T_E_Sys_FunNode where FunNo in (";
 
 		/// <summary>
@@ -297,10 +297,10 @@ namespace SYVIZA.Permission
 				// The permission type's integer value is the 1-based character position inside
 				// FunLimit, so a type of 2 tests the second digit. A role and function pair
 				// qualifies when that digit, summed over its rows, is above zero. The closing "))"
-				// ends both nested "in (" subqueries opened in DepartmentSelectStr2.
+				// ends both nested "in (" subqueries opened in FunlimitDepartmentSelectStr.
 				string FunlimitWhere=" and IsDealOwen=0 GROUP by RoleID,FunNo HAVING sum(cast(substring(FunLimit,"+Convert.ToString((int)permissionType)+",1) as int) )>0))";
 				
-				string strDept=DepartmentSelectStr2+strSql+FunlimitWhere;
+				string strDept=FunlimitDepartmentSelectStr+strSql+FunlimitWhere;
 
 				string[] tableNames=new string[]{"T_E_Sys_Department"}; 
 				DepartmentData ds=new DepartmentData();
@@ -349,7 +349,7 @@ namespace SYVIZA.Permission
 				// marked for the user's own department count.
 				string FunlimitWhere=" and IsDealOwen=1 GROUP by RoleID,FunNo HAVING sum(cast(substring(FunLimit,"+Convert.ToString((int)permissionType)+",1) as int) )>0))";
 
-				string strDept=DepartmentSelectStr2+strSql+FunlimitWhere;
+				string strDept=FunlimitDepartmentSelectStr+strSql+FunlimitWhere;
 
 				string[] tableNames=new string[]{"T_E_Sys_Department"}; 
 				DepartmentData ds=new DepartmentData();
@@ -386,7 +386,7 @@ namespace SYVIZA.Permission
 				// Groups by FunNo only, so a right held by any one of the user's roles grants it
 				// to the function. The digit position again comes from the enum's integer value.
 				string FunlimitWhere=" GROUP by FunNo HAVING sum(cast(substring(FunLimit,"+Convert.ToString((int)permissionType)+",1) as int) )>0";
-				string strFunlimit=FunlimitSelectStr2+strSql+FunlimitWhere;
+				string strFunlimit=FunlimitSelectStr+strSql+FunlimitWhere;
 
 				string[] tableNames=new string[]{"T_E_Sys_FunNode"}; 
 				string strFun="";
@@ -444,7 +444,7 @@ namespace SYVIZA.Permission
 
 				IDbConnection con = SYVIZA.DB.DAC.CreateConnection(ConStr);
 				string FunlimitWhere=" GROUP by FunNo HAVING sum(cast(substring(FunLimit,"+Convert.ToString((int)permissionType)+",1) as int) )>0";
-				string strFunlimit=FunlimitSelectStr2+strSql+FunlimitWhere;
+				string strFunlimit=FunlimitSelectStr+strSql+FunlimitWhere;
 
 				string[] tableNames=new string[]{"T_E_Sys_FunNode"}; 
 				string strFun="";
@@ -486,7 +486,7 @@ namespace SYVIZA.Permission
 				strSql+=")";
 				IDbConnection con = SYVIZA.DB.DAC.CreateConnection(ConStr);
 				string FunlimitWhere=" GROUP by FunNo HAVING sum(cast(substring(FunLimit,"+Convert.ToString((int)permissionType)+",1) as int) )>0";
-				string strFunlimit=FunlimitSelectStr2+strSql+FunlimitWhere;
+				string strFunlimit=FunlimitSelectStr+strSql+FunlimitWhere;
 
 				string[] tableNames=new string[]{"T_E_Sys_FunNode"}; 
 				string strFun="";
@@ -539,7 +539,7 @@ namespace SYVIZA.Permission
 				// user's roles is returned, even one whose digits sum to zero.
 				string FunlimitWhere=" GROUP by FunNo";
 				
-				string strFunlimit=FunlimitSelectStr3+strSql+FunlimitWhere;
+				string strFunlimit=FunlimitSumSelectStr+strSql+FunlimitWhere;
 
 				string[] tableNames=new string[]{"T_E_Sys_Rolelimit"}; 
 				Role_Limit_Data ds=new Role_Limit_Data();

@@ -223,7 +223,7 @@ namespace SYVIZA.Permission
 
             string[] tables = { "TempSet" };
             DataSet EmpData = new DataSet();
-            string Query = EmployeeSelectStr2;
+            string Query = EmployeeSelectStrByRoleName;
             DAC.FillDataSet(dbConn, CommandType.Text, Query, EmpData, tables, parms);
             return EmpData;
         }
@@ -1671,7 +1671,7 @@ namespace SYVIZA.Permission
         private static string strGetUserList = "SELECT T_E_Sys_User.*, T_E_Sys_Employee.EmployeeName AS SearchEmployee,  T_E_Sys_Role.RoleName AS SearchRole, T_E_Sys_Department.DeptID AS SearchDeptID,  T_E_Sys_Department.DeptName AS SearchDept FROM T_E_Sys_Department INNER JOIN T_E_Sys_Dept_Role ON  T_E_Sys_Department.DeptID = T_E_Sys_Dept_Role.DeptID INNER JOIN T_E_Sys_Role ON  T_E_Sys_Dept_Role.RoleID = T_E_Sys_Role.RoleID INNER JOIN T_E_Sys_Role_Employee ON  T_E_Sys_Role.RoleID = T_E_Sys_Role_Employee.RoleID INNER JOIN T_E_Sys_Employee ON T_E_Sys_Role_Employee.EmployeeID = T_E_Sys_Employee.EmployeeID RIGHT OUTER JOIN T_E_Sys_User ON  T_E_Sys_Employee.EmployeeID = T_E_Sys_User.EmployeeID Where T_E_Sys_Department.DeptName like '%' + @DeptName + '%' and T_E_Sys_Role.RoleName like '%' + @RoleName + '%' and  T_E_Sys_Employee.EmployeeName like '%' + @EmployeeName + '%'";
 
         //根据角色名获取该角色下的员工
-        private const string EmployeeSelectStr2 = "SELECT T_E_Sys_Employee.*, T_E_Sys_Role.RoleName AS SearchRole,  T_E_Sys_Role.RoleID AS SearchRoleID, T_E_Sys_Department.DeptID AS SearchDeptID,  T_E_Sys_Department.DeptName AS SearchDept FROM T_E_Sys_Employee LEFT OUTER JOIN T_E_Sys_Role_Employee INNER JOIN T_E_Sys_Role ON  T_E_Sys_Role_Employee.RoleID = T_E_Sys_Role.RoleID INNER JOIN T_E_Sys_Dept_Role ON  T_E_Sys_Role_Employee.RoleID = T_E_Sys_Dept_Role.RoleID INNER JOIN\tT_E_Sys_Department ON T_E_Sys_Dept_Role.DeptID = T_E_Sys_Department.DeptID ON T_E_Sys_Employee.EmployeeID = T_E_Sys_Role_Employee.EmployeeID Where T_E_Sys_Role.RoleName like '%' +  @roleName + '%' and T_E_Sys_Department.DeptName like '%' + @DeptName + '%'";
+        private const string EmployeeSelectStrByRoleName = "SELECT T_E_Sys_Employee.*, T_E_Sys_Role.RoleName AS SearchRole,  T_E_Sys_Role.RoleID AS SearchRoleID, T_E_Sys_Department.DeptID AS SearchDeptID,  T_E_Sys_Department.DeptName AS SearchDept FROM T_E_Sys_Employee LEFT OUTER JOIN T_E_Sys_Role_Employee INNER JOIN T_E_Sys_Role ON  T_E_Sys_Role_Employee.RoleID = T_E_Sys_Role.RoleID INNER JOIN T_E_Sys_Dept_Role ON  T_E_Sys_Role_Employee.RoleID = T_E_Sys_Dept_Role.RoleID INNER JOIN\tT_E_Sys_Department ON T_E_Sys_Dept_Role.DeptID = T_E_Sys_Department.DeptID ON T_E_Sys_Employee.EmployeeID = T_E_Sys_Role_Employee.EmployeeID Where T_E_Sys_Role.RoleName like '%' +  @roleName + '%' and T_E_Sys_Department.DeptName like '%' + @DeptName + '%'";
 
         //根据角色ID获取员工数据集的字符串(注意只有角色名没有包括部门名)
         private const string EmployeeSelectStr = "select Picture,EmployeeID,EmployeeName,Sex,Birthday,Folk,Marriage,IDcard,Address,City,ZipCode,Degree,TechTitle,Political,HeadShip,Homephone,Cellphone,Officephone1,Officephone2,EnglishLevel,Speciality,Major,GraduateSchool,Remark,IsDel from T_E_Sys_Employee where EmployeeID in (select EmployeeID  from T_E_Sys_Role_Employee where RoleID=@RoleId)";
