@@ -3,7 +3,7 @@ using System.Data;
 namespace SYVIZA.Permission
 {
 	/// <summary>
-	/// summary of FenbevoPurviewManageHelper 的摘要说明。
+	/// FenbevoPurviewManageHelper 的摘要说明。
 	/// </summary>
 	internal class FenbevoPurviewManageHelper:IpkpmPurviewManage
 	{

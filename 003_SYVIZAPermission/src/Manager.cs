@@ -610,8 +610,8 @@ namespace SYVIZA.Permission
 			}
 			else
 			{
-				// Reports a missing manager through ApplicationAssert. Whether that throws depends
-				// on ApplicationAssert, so the fields may be left at their defaults.
+				// Reports a missing manager through ApplicationAssert, which only writes to the trace,
+				// so the fields stay at their defaults.
 				ApplicationAssert.CheckCondition(true,"指定的管理员不存在!",ApplicationAssert.LineNumber) ;
 			}
 		}

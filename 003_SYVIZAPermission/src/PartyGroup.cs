@@ -147,7 +147,7 @@ namespace SYVIZA.Permission
 		}
 		#endregion
 		/// <summary>
-		/// All fields start out null except Type, which starts at the enum's zero value.
+		/// All fields start out null.
 		/// </summary>
 		public PartyGroup()
 		{

@@ -9,7 +9,7 @@ namespace SYVIZA.Permission
 	class PartyGroupHandle
 	{
 		/// <summary>
-		/// BCCAddPartyGroup
+		/// AddPartyGroupItem
 		/// </summary>
 		public bool AddPartyGroupItem(DataRow dr)
 		{
@@ -58,7 +58,7 @@ namespace SYVIZA.Permission
 			return result;
 		}
 		/// <summary>
-		/// BCCAddPartyGroup
+		/// AddPartyGroupItem
 		/// </summary>
 		public bool AddPartyGroupItem(string name,string code,int type,int flag,string duty,int state,string remark,string pwbs,string wbs,int isDel,string description)
 		{
